@@ -1,0 +1,67 @@
+using Renlevel.Mobile.Maui.Helpers;
+using Renlevel.Mobile.Maui.ViewModels;
+using Renlevel.Mobile.Model.Model;
+
+namespace Renlevel.Mobile.Maui.Views;
+
+public partial class TeleMedicineView : ContentPage
+{
+    private readonly TeleMedicineViewModel _viewModel;
+    public TeleMedicineView()
+    {
+        try
+        {
+            InitializeComponent();
+
+            // The view model comes from the Locator binding set in XAML, so this cast only works
+            // after InitializeComponent has applied it.
+            _viewModel = (TeleMedicineViewModel)BindingContext;
+            _viewModel.Navigation = this.Navigation;
+        }
+        catch (Exception ex)
+        {
+            // The message is read and dropped; the original exception is rethrown unchanged.
+            var _ = ex.GetInnerMostException().Message;
+            throw;
+        }
+    }
+
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+
+        await _viewModel.LoadMembers();
+    }
+
+    private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (_viewModel == null)
+            return;
+
+        // Clearing SelectedItem below raises this event again with an empty selection, which
+        // returns here.
+        if (e.CurrentSelection.Count == 0)
+            return;
+
+        var item = e.CurrentSelection.FirstOrDefault() as MemberDetail;
+
+        if (item == null)
+            return;
+
+        try
+        {
+            await _viewModel.GetTeleMedicineUrl(item);
+
+            // Resetting the selection lets the same member be tapped again for a new link.
+            var cv = (CollectionView)sender;
+
+            if (cv.SelectedItem != null)
+                cv.SelectedItem = null;
+        }
+        catch (Exception ex)
+        {
+            var _ = ex.GetInnerMostException().Message;
+            throw;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Renlevel.Mobile.Model.Enums
+{
+    public enum PaymentTypeEnum
+    {
+        /// <summary>
+        /// Unknown is 0, so Premium is 1 and PrepaidDeductible is 2.
+        /// </summary>
+        Unknown = 0,
+        Premium,
+        PrepaidDeductible
+    }
+}

@@ -1,0 +1,13 @@
+namespace Renlevel.Mobile.Model.Enums
+{
+    public enum TransactionStatusEnum
+    {
+        /// <summary>
+        /// Approved is zero, so it is also the default value.
+        /// </summary>
+        Approved = 0,
+        Declined = 1,
+        Fault = 2,
+        Pending = 3
+    }
+}

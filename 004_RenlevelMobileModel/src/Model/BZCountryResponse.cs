@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Renlevel.Mobile.Model.Model
+{
+    public class BZCountryResponse : BaseModel
+    {
+        public List<BZCountry> Country { get; set; }
+    }
+}
