@@ -8,13 +8,13 @@ namespace Renlevel.Mobile.MauiCore.Enums
         public MenuEnums() { }
 
         /// <summary>
-        /// Values are powers of two, so a menu may be in both places at once: Drower | MainView
+        /// Values are powers of two, so a menu may be in both places at once: Drawer | MainView
         /// gives 3.
         /// </summary>
         [Flags]
         public enum MenuTypeEnum
         {
-            Drower = 1,
+            Drawer = 1,
             MainView = 2,
         }
 
@@ -35,17 +35,17 @@ namespace Renlevel.Mobile.MauiCore.Enums
             // Llamada a call-center
             CustomerServiceCall,
             // Carné
-            MemberId,
+            Idcard,
             // Información de poliza
-            PolicyInfo,
+            Policy,
             // Buscar proveedor
             FindProvider,
             // Mi agente
-            MyAgent,
+            Agent,
             // Comprobativos de pago
-            MyBills,
+            Invoices,
             // Reclamaciones
-            MyClaims,
+            Claim,
             // Pagar poliza
             PayMyPolicy,
             /// <summary>
@@ -67,9 +67,9 @@ namespace Renlevel.Mobile.MauiCore.Enums
             /// </summary>
             PatientResp,
             // Servicios médicos
-            MyServices,
+            Services,
             // Telemedina
-            TeleMedicine,
+            Telemedicine,
             // Farmacia
             Pharmacy,
             // Contacto del proveedor

@@ -5,11 +5,13 @@ namespace Renlevel.Mobile.Model.Enums
     /// </summary>
     public enum ContactTypeEnum
     {
-        Phone = 1,
+        Phone1 = 1,
         Fax,
-        Email,
+        Email1,
         PreAuthorization,
         PatientServices,
-        WhatsApp
+        WhatsApp,
+        Phone2,
+        Email2
     }
 }

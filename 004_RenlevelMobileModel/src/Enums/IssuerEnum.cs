@@ -18,6 +18,11 @@ namespace Renlevel.Mobile.Model.Enums
         BIVUF,
         SBSUF,
         BDOX,
-        SBSDL
+        SBSDL,
+        GroupBilling,
+        ELVATIA,
+        YAIS,
+        Columbia,
+        GoBe
     }
 }

@@ -15,7 +15,7 @@ namespace Renlevel.Mobile.Model.Enums
         CenPosRecurrent,
         ClaimToPremium,
         FirstDataRecurrent,
-        MemberApp,
+        Mobile,
         MonerisRecurrent
     }
 }

@@ -3,9 +3,9 @@ namespace Renlevel.Mobile.Model.Enums
     public enum PaymentProcessorTypeEnum
     {
         /// <summary>
-        /// Implicit numbering from Unknown at 0 means new processors must be added at the end.
+        /// Implicit numbering from Default at 0 means new processors must be added at the end.
         /// </summary>
-        Unknown,
+        Default,
         Cboss,
         CenPos,
         Renlevel,
@@ -15,8 +15,12 @@ namespace Renlevel.Mobile.Model.Enums
         Alignet,
         PlaceToPay,
         DataFast,
-        FlyWire,
+        Flywire,
         Paymentez,
-        Braza,
+        Pix,
+        RFBA,
+        Stripe,
+        Pay360,
+        ZOOZ,
     }
 }

@@ -3,10 +3,10 @@ namespace Renlevel.Mobile.Model.Enums
     public enum PaymentTypeEnum
     {
         /// <summary>
-        /// Unknown is 0, so Premium is 1 and PrepaidDeductible is 2.
+        /// Unknown is 0, so Regular is 1 and PrepaidDeductible is 2.
         /// </summary>
         Unknown = 0,
-        Premium,
+        Regular,
         PrepaidDeductible
     }
 }

@@ -7,6 +7,7 @@ namespace Renlevel.Mobile.Model.Enums
         /// </summary>
         Unknown = 0,
         Active = 96005,
+        Renewed = 96006,
         Lapsed = 96007,
         Grace = 96008,
         PendingByPayment = 97023

@@ -6,6 +6,10 @@ namespace Renlevel.Mobile.Model.Enums
         /// Certificate follows as 2; zero is not a defined type.
         /// </summary>
         Individual = 1,
-        Certificate
+        Certificate,
+        Basic,
+        Platinum,
+        PDP,
+        INDEPENDEN
     }
 }

@@ -6,8 +6,8 @@ namespace Renlevel.Mobile.Model.Enums
         /// Approved is zero, so it is also the default value.
         /// </summary>
         Approved = 0,
-        Declined = 1,
-        Fault = 2,
+        Rejected = 1,
+        Failed = 2,
         Pending = 3
     }
 }

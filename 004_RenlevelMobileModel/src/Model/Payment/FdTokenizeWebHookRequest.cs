@@ -2,11 +2,6 @@ using System.Collections.Generic;
 
 namespace Renlevel.Mobile.Model.Model.Payment
 {
-    public enum FdTokenizeWebError
-    {
-        GENERIC
-    }
-
     /// <summary>
     /// Webhook body posted after hosted card tokenization; when Error is true, Reason and
     /// GatewayReason explain and Card may be absent.

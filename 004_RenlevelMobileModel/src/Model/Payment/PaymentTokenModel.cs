@@ -92,7 +92,7 @@ namespace Renlevel.Mobile.Model.Model.Payment
                     // AccountInfo1 wins when not null; only when it is null are the last four
                     // characters of Token used, which throws if Token is shorter than four
                     // characters.
-                    return Regex.Replace(AccountInfo1 ?? this.Token.Substring(this.Token.Length - 4), "/*/g", "").Trim();
+                    return Regex.Replace(AccountInfo1 ?? this.Token.Substring(this.Token.Length - 4), @"\*", "").Trim();
                 }
             }
         }

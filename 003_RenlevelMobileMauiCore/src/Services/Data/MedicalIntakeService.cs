@@ -1,0 +1,25 @@
+using Renlevel.Mobile.MauiCore.Contracts.Repository;
+using Renlevel.Mobile.MauiCore.Contracts.Services;
+using Renlevel.Mobile.Model.Model;
+
+namespace Renlevel.Mobile.MauiCore.Services.Data
+{
+    /// <summary>
+    /// Pharmacy and prescriptions, passed straight to the repository.
+    /// </summary>
+    public class MedicalIntakeService : IMedicalIntakeService
+    {
+        private readonly IMedicalIntakeRepository _medicalIntakeRepository;
+
+        public MedicalIntakeService(IMedicalIntakeRepository medicalIntakeRepository)
+        {
+            _medicalIntakeRepository = medicalIntakeRepository;
+        }
+
+        public async Task<HttpResponseMessage> SavePharmacy(Pharmacy pharmacy) => await _medicalIntakeRepository.SavePharmacy(pharmacy);
+
+        public async Task<List<MedicalNotificationDetail>> GetPrescriptionList(int policyId) => await _medicalIntakeRepository.GetPrescriptionList(policyId);
+
+        public async Task<MedicalNotificationDetail> GetPrescriptionDetail(string intakeNumber) => await _medicalIntakeRepository.GetPrescriptionDetail(intakeNumber);
+    }
+}
