@@ -6,7 +6,6 @@ using Renlevel.Mobile.Model.Contracts;
 using Renlevel.Mobile.Model.Model.App;
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Services;
-using Renlevel.Mobile.Maui.Services.EnrollMent;
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.Maui.Views;
 

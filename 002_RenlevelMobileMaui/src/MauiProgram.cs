@@ -13,7 +13,6 @@ using Renlevel.Mobile.Maui.Services;
 using Renlevel.Mobile.Maui.Views;
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.Model;
-using Renlevel.Mobile.Maui.Renderers;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Handlers;
 
@@ -66,12 +65,12 @@ namespace Renlevel.Mobile.Maui
             // survive between visits; the singleton ones keep state for the whole app lifetime,
             // across pages and logins.
             builder.Services.AddTransient<PaymentMethodViewModel>();
-            builder.Services.AddSingleton<PaymentInfoViewModel>();
+            builder.Services.AddTransient<PaymentInfoViewModel>();
             builder.Services.AddTransient<PaymentInfoFWViewModel>();
-            builder.Services.AddSingleton<PaymentInfoPixViewModel>();
+            builder.Services.AddTransient<PaymentInfoPixViewModel>();
             builder.Services.AddTransient<PaymentInfoPixQRCodeViewModel>();
             builder.Services.AddSingleton<PaymentInfoPixCreateUserViewModel>();
-            builder.Services.AddSingleton<PaymentSummaryViewModel>();
+            builder.Services.AddTransient<PaymentSummaryViewModel>();
             // All claim screens are transient, so an abandoned claim leaves no state in the next
             // page instance.
             builder.Services.AddTransient<ClaimViewModel>();

@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using Renlevel.Mobile.Model;
-using Renlevel.Mobile.MauiCore.Helpers;
 using System;
 
 namespace Renlevel.Mobile.Maui.Helpers

@@ -53,7 +53,7 @@ public static class SecurityHelper
     /// <summary>
     /// Needs an exact case-insensitive match on "permission.issuer".
     /// </summary>
-    public static bool HasPermission(string permission, string issuer)
+    public static bool HasPermission(this string permission, string issuer)
     {
         var loginUserClaims = AccountInfoService.SecurityClaims;
         if (!string.IsNullOrEmpty(permission))

@@ -10,13 +10,13 @@ namespace Renlevel.Mobile.Maui.Helpers
         /// Because this is async void, callers cannot await completion or catch exceptions from
         /// sharing.
         /// </summary>
-        public static async void ShareFile(string filename, byte[] info, string title = null)
+        public static async void ShareFile(string fileName, byte[] info, string title = null)
         {
-            var fileUrl = Path.Combine(FileSystem.CacheDirectory, filename);
+            var fileUrl = Path.Combine(FileSystem.CacheDirectory, fileName);
 
             if (string.IsNullOrEmpty(title))
             {
-                title = filename;
+                title = fileName;
             }
 
             // An earlier cached file with the same name is replaced, not appended to.

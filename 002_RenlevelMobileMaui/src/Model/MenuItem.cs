@@ -1,6 +1,6 @@
 using System;
 using Renlevel.Mobile.Maui.Contracts.Services;
-using Renlevel.Mobile.MauiCore.Enums.MenuEnums;
+using static Renlevel.Mobile.MauiCore.Enums.MenuEnums;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 
 namespace Renlevel.Mobile.Maui.Model

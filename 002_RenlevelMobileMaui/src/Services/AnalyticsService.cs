@@ -1,5 +1,5 @@
 using Renlevel.Mobile.Maui.Contracts.Services;
-using Renlevel.Mobile.MauiCore.Enums.MenuEnums;
+using static Renlevel.Mobile.MauiCore.Enums.MenuEnums;
 
 namespace Renlevel.Mobile.Maui.Services
 {

@@ -11,8 +11,7 @@ namespace Renlevel.Mobile.Maui.Services
     {
         public async Task ShowAlertAsync(string message, string title, string ok)
         {
-            // Completed either with the sheet's result or with null on failure, so the final await
-            // never blocks forever.
+            // Completed when the alert is closed, or with null on failure.
             var tcs = new TaskCompletionSource<string>();
             try
             {
@@ -24,10 +23,8 @@ namespace Renlevel.Mobile.Maui.Services
                 }
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    // An action sheet with only the ok button is used, so the title argument is
-                    // not shown.
-                    string result = await mainPage.DisplayActionSheet(message, null, null, ok);
-                    tcs.SetResult(result);
+                    await mainPage.DisplayAlert(title, message, ok);
+                    tcs.SetResult(ok);
                 });
 
             }

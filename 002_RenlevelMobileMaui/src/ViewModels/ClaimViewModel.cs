@@ -111,9 +111,9 @@ public class ClaimViewModel : BaseViewModel
             var claims = await _claimService.SearchClaimsByMember(AccountInfoService.PolicyId,
                 SelectedMembersPicker.MemberId, 0, string.Empty, string.Empty, skip, _take);
 
-            // Replaces the collection with only the fetched page, sorted newest claim number
-            // first; claims from earlier pages are not kept.
-            Claims = new ObservableCollection<ClaimDetail>(claims.OrderByDescending(c => c.ClaimNumber));
+            // Appends the fetched page, sorted newest claim number first, to the claims already
+            // shown.
+            Claims = new ObservableCollection<ClaimDetail>((skip > 0 ? Claims : Enumerable.Empty<ClaimDetail>()).Concat(claims.OrderByDescending(c => c.ClaimNumber)));
 
             IsBusy = false;
         }

@@ -99,7 +99,7 @@ public class ContactViewModel : BaseViewModel
 
             if (!string.IsNullOrEmpty(contact?.ToString()))
             {
-                var links = await _settingsDataService.GetLinks();
+                var links = await _settingsDataService.GetLinks(AccountInfoService.PolicyId);
 
                 // Uses the first link whose value contains the whatsapp scheme; if there is none,
                 // nothing is opened.

@@ -194,7 +194,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                            statusIds.Contains(x.StatusId) && x.IsExternalUserValidDate);
                     // Resets all payment state before the payment info call so a stale answer from
                     // a previously selected year cannot carry over.
-                    VisibleMakePayment = VisibleSameAddressCheck = OwnerSameAddress = false;
+                    PaymentEnabled = VisibleSameAddressCheck = OwnerSameAddress = false;
                     _paymentInfoService.OwnerSameAddress = null;
                     _paymentInfoService.ElegibilityStartDate = null;
                     var detail = await _policyDataService.GetPolicyPaymentInfo(AccountInfoService.PolicyId, AccountInfoService.PolicyType);
@@ -205,7 +205,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     InvoiceDetail? invoice = Invoices.AsQueryable().FirstOrDefault(predStatus);
                     if (requiredBalance > 0)
                     {
-                        VisibleMakePayment = AccountInfoService.PaymentEnabled;
+                        PaymentEnabled = AccountInfoService.PaymentEnabled;
 
                         if (invoice is not null)
                         {

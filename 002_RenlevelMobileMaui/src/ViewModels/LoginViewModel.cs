@@ -144,12 +144,12 @@ public class LoginViewModel : BaseViewModel
     public async Task<bool> Login()
     {
         IsBusy = true;
+        // We save username temporally in case the user is logged as a group and not an individual. 
+        //We only store credentials for individuals
+        var tempUserName = AccountInfoService.UserName;
+        var tempPassword = AccountInfoService.Password;
         try
         {
-            // We save username temporally in case the user is logged as a group and not an individual. 
-            //We only store credentials for individuals
-            var tempUserName = AccountInfoService.UserName;
-            var tempPassword = AccountInfoService.Password;
             // Credentials are written to the account service before the call, so on any rejection
             // below the saved previous values must be put back.
             AccountInfoService.UserName = UserInfo.UserName;
@@ -250,6 +250,8 @@ public class LoginViewModel : BaseViewModel
         }
         catch (Exception x)
         {
+            AccountInfoService.UserName = tempUserName;
+            AccountInfoService.Password = tempPassword;
             IsBusy = false;
             await DialogService.ShowAlertAsync(x.GetInnerMostException().Message, Strings.Message, Strings.Ok);
             return false;

@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
-using Renlevel.Mobile.MauiCore.Notations;
 using Renlevel.Mobile.MauiCore.Utility;
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Model.Model;

@@ -1,4 +1,5 @@
 using Renlevel.Mobile.Maui.Model;
+using MenuItem = Renlevel.Mobile.Maui.Model.MenuItem;
 using Renlevel.Mobile.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
@@ -148,7 +149,7 @@ public class MenuViewModel : BaseViewModel
                 },
             new MenuItem()
                 {
-                    ItemType = MenuEnums.PageEnum.Call,
+                    ItemType = MenuEnums.PageEnum.CustomerServiceCall,
                     Description = Strings.CallCustomerService,
                     IconSource = "iconphonemenu.png",
                 },

@@ -5,7 +5,6 @@ using Renlevel.Mobile.MauiCore.Contracts.Services;
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.Maui.Model;
-using Renlevel.Mobile.Maui.Views.Menu;
 using Renlevel.Mobile.Model.Model;
 using System.Collections.ObjectModel;
 using System.Globalization;

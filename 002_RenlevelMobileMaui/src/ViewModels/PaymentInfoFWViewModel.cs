@@ -37,10 +37,10 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 // or policy numbers with spaces or symbols are safe in the query.
                 queryString.Add("Issuer", _accountInfoService.Issuer.ToString());
                 queryString.Add("PaymentType", ((int)_paymentInfoService.PaymentType).ToString());
-                if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.BankTransfer ||
+                if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.ACH ||
                     _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard)
                 {
-                    // PaymentMethodId is sent only for bank transfer and credit card; for other
+                    // PaymentMethodId is sent only for ACH and credit card; for other
                     // method types the page receives no method id.
                     queryString.Add("PaymentMethodId", ((int)_paymentInfoService.PaymentMethodType).ToString());
                 }
@@ -126,7 +126,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
         private void SummarizeInfo()
         {
             string ownerCountryCode = _paymentInfoService.PolicyDetails.OwnerCountryCode;
-            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.BankTransfer ||
+            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.ACH ||
                 _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard)
             {
                 ownerCountryCode = "US";
@@ -135,39 +135,40 @@ namespace Renlevel.Mobile.Maui.ViewModels
             // The type is reset first so that an unrecognised method in the response ends as None
             // and carries no card fields.
             _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.None;
+            _paymentInfoService.ProcessorType = PaymentProcessorTypeEnum.Flywire;
             FWResponse response = FWResponse;
             FWPaymentResponse fWPaymentResponse = response?.Response;
             // The ACH flag wins over whatever method the response reports.
             if (_paymentInfoService.ACH || fWPaymentResponse?.PaymentMethod == "direct_debit")
             {
-                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.BankTransfer;
+                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.ACH;
             }
             else if (fWPaymentResponse?.PaymentMethod == "bank_transfer")
             {
-                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.BankAccount;
+                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.PIX;
             }
             else if (fWPaymentResponse?.PaymentMethod == "card" || fWPaymentResponse?.PaymentMethod == "recurring")
             {
-                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.Card;
+                _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
             }
 
             _paymentInfoService.PaymentMethod.AccountName = _accountInfoService.MemberFullName;
-            _paymentInfoService.PaymentMethod.AccountInfo1 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.Card ? fWPaymentResponse?.Last4Digits : null;
+            _paymentInfoService.PaymentMethod.AccountInfo1 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? fWPaymentResponse?.Last4Digits : null;
             // For cards this is the card type, or "Card" when the type is missing; otherwise it is
             // the method and country, for example "bank_transfer/US" or "direct_debit/BR".
-            _paymentInfoService.PaymentMethod.AccountInfo2 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.Card ? fWPaymentResponse?.CardType ?? "Card" : fWPaymentResponse?.PaymentMethod + "/" + ownerCountryCode;
-            _paymentInfoService.PaymentMethod.AccountInfo3 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.Card ?
+            _paymentInfoService.PaymentMethod.AccountInfo2 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? fWPaymentResponse?.CardType ?? "Card" : fWPaymentResponse?.PaymentMethod + "/" + ownerCountryCode;
+            _paymentInfoService.PaymentMethod.AccountInfo3 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ?
                 (!string.IsNullOrEmpty(fWPaymentResponse?.ExpirationMonth) && !string.IsNullOrEmpty(fWPaymentResponse?.ExpirationYear) ? DateTime.ParseExact(fWPaymentResponse?.ExpirationMonth?.PadLeft(2, '0') + fWPaymentResponse?.ExpirationYear, "MMyyyy", CultureInfo.InvariantCulture).ToString("MMyy") : null) : null;
             _paymentInfoService.PaymentMethod.Token = fWPaymentResponse?.Token;
             _paymentInfoService.PaymentMethod.CheckNumber = string.Empty;
 
-            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.BankAccount && fWPaymentResponse != null)
+            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.PIX && fWPaymentResponse != null)
             {
                 // The keys are added with Add, so if this runs twice on the same ExtraInfo the
                 // duplicate key throws.
                 _paymentInfoService.PaymentMethod.ExtraInfo.Add("BankTransferDueDate", fWPaymentResponse?.BankTransferDueDate.ToString("dd/MM/yyyy"));
             }
-            else if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.Card)
+            else if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard)
             {
                 // Payer amount fields are stored only when a payer currency came back.
                 if (!string.IsNullOrEmpty(fWPaymentResponse?.PayerAmountCurrency))

@@ -84,12 +84,12 @@ public class PaymentInfoPixQRCodeViewModel : BaseViewModel
     }
 
 	/// <summary>
-	/// Fills the shared payment service as an account draft with the fixed "PIXPayment/BR" marker,
+	/// Fills the shared payment service as a PIX payment with the fixed "PIXPayment/BR" marker,
 	/// never stores a card, and keeps the whole QR response.
 	/// </summary>
 	void SummarizeInfo()
     {
-        _paymentInfoService.PaymentMethodType = Model.Enums.PaymentMethodTypeEnum.AccountDraft;
+        _paymentInfoService.PaymentMethodType = Renlevel.Mobile.Model.Enums.PaymentMethodTypeEnum.PIX;
         _paymentInfoService.PaymentMethod.AccountInfo1 = BZPixModel.Doc;
         _paymentInfoService.PaymentMethod.AccountInfo2 = "PIXPayment/BR";
         _paymentInfoService.StoreCard = false;

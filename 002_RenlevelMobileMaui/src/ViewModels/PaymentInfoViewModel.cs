@@ -1,6 +1,5 @@
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Helpers;
-using Renlevel.Mobile.Model.Maui;
 using Renlevel.Mobile.Model.Model.Payment;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;
@@ -374,7 +373,7 @@ public class PaymentInfoViewModel : BaseViewModel
             CardNameIsValid = !string.IsNullOrEmpty(_cardName);
 
             //CardNumber
-            CardNumberIsValid = !string.IsNullOrEmpty(_cardNumber) && CardIssuer != CreditCard.CreditCardIssuer.Unknown;
+            CardNumberIsValid = !string.IsNullOrEmpty(_cardNumber) && CardIssuer != CreditCard.CreditCardIssuer.Unknown_CC;
 
             //CardExpiration
             CardExpirationIsValid = !string.IsNullOrEmpty(_cardExpiration) && DateTime.TryParseExact(CardExpiration, "MMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var expirationDate)
@@ -428,7 +427,7 @@ public class PaymentInfoViewModel : BaseViewModel
         }
         else
         {
-            _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.AccountDraft;
+            _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.ACH;
             _paymentInfoService.PaymentMethod.AccountName = AccountName;
             _paymentInfoService.PaymentMethod.AccountInfo1 = AccountNumber;
             // The routing number gets a "/US" suffix, so "021000021" becomes "021000021/US".

@@ -5,7 +5,6 @@ using Renlevel.Mobile.Localization;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;
 using Renlevel.Mobile.Model.Enums;
-using Renlevel.Mobile.Model.Extensions;
 using Renlevel.Mobile.Model.Model;
 using Renlevel.Mobile.Model.Model.App;
 using Renlevel.Mobile.Model.Model.Payment;
@@ -80,13 +79,11 @@ namespace Renlevel.Mobile.Maui.ViewModels
             set
             {
                 var tmp = _amount;
-                // Drops every comma and dot and reinserts one dot three places before the end of
-                // the original text, so the last two characters become cents. For example "12,50"
-                // becomes "1250" then "12.50", and "100" becomes "1.00". The offset is taken from
-                // the original length, so it assumes exactly one separator was typed; with none,
-                // "1250" gives "12.50" and the result differs from the input, which fires the
-                // change notification and re-enters this setter.
-                string amountFormated = value.Length > 1 ? Regex.Replace(value, "[,.]", "").Insert(value.Length - 3, ".") : value;
+                // Drops every comma and dot and reinserts one dot before the last two digits, so
+                // they become cents. For example "12,50" and "1250" become "12.50", and "100"
+                // becomes "1.00".
+                var digits = Regex.Replace(value, "[,.]", "");
+                string amountFormated = digits.Length > 1 ? digits.Insert(digits.Length - 2, ".") : value;
                 _amount = amountFormated;
                 // Parsed with the invariant US dot separator, so the value pushed to the payment
                 // service never depends on the device culture. A non-numeric or empty string
@@ -229,11 +226,9 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 LocalPayment = ((TokenSourceEnum)value.Value) == TokenSourceEnum.UseAnotherCard;
                 USDPayment = ((TokenSourceEnum)value.Value) == TokenSourceEnum.USD;
 
-                // The ECheck assignment is always overwritten by the if/else below, which sets Pix
-                // or Stripe.
                 if (ECheckPayment)
                     _paymentInfoService.ProcessorType = PaymentProcessorTypeEnum.RFBA;
-                if (PixPayment)
+                else if (PixPayment)
                     _paymentInfoService.ProcessorType = PaymentProcessorTypeEnum.Pix;
                 else
                     _paymentInfoService.ProcessorType = PaymentProcessorTypeEnum.Stripe;
@@ -296,7 +291,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 }
                 else if (!ECheckPayment && !LocalPayment && !PixPayment)
                 {
-                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.Regular;
+                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
                     EnabledStoreCard = false;
                 }
 
@@ -313,14 +308,15 @@ namespace Renlevel.Mobile.Maui.ViewModels
             set
             {
                 _eCheckPayment = value;
+                _paymentInfoService.ACH = value;
                 if (value)
                 {
-                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.ECheck;
+                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.ACH;
                     EnabledStoreCard = false;
                 }
                 else if (!USDPayment && !LocalPayment && !PixPayment)
                 {
-                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.Regular;
+                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
                     EnabledStoreCard = false;
                 }
 
@@ -344,7 +340,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 }
                 else if (!USDPayment && !ECheckPayment && !PixPayment)
                 {
-                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.Regular;
+                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
                     EnabledStoreCard = false;
                 }
 
@@ -368,7 +364,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 }
                 else if (!USDPayment && !LocalPayment && !ECheckPayment)
                 {
-                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.Regular;
+                    _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
                     EnabledStoreCard = false;
                 }
 
@@ -549,11 +545,10 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     };
                 }));
 
-                // Depends on CheckPlatformPaymentEnabled having run first. Inserting at Count - 1
-                // places the wallet before the last saved card; with no saved cards Count - 1 is
-                // -1 and Insert throws.
+                // Depends on CheckPlatformPaymentEnabled having run first. The wallet goes after
+                // the saved cards.
                 if (_platformPayEnabled)
-                    PaymentMethods.Insert(PaymentMethods.Count - 1, new RadioButtonGroupItem
+                    PaymentMethods.Insert(PaymentMethods.Count, new RadioButtonGroupItem
                     {
                         Value = 0,
                         LogoImage = PlatformPayLogo,
@@ -573,7 +568,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                         Checked = false
                     });
 
-                    if (_accountInfoService.CountryId == (int)HouseholdingCountriesEnum.Brazil)
+                    if (_accountInfoService.CountryId == (int)CountryEnum.Brazil)
                         PaymentMethods.Add(new RadioButtonGroupItem
                         {
                             Value = (int)TokenSourceEnum.PIX,
@@ -699,7 +694,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
         {
             // Equivalent to checking for Android alone; iOS starts no payment here.
             if (DeviceInfo.Platform != DevicePlatform.iOS && DeviceInfo.Platform == DevicePlatform.Android)
-                DependencyService.Get<IGooglePayService>().AuthorizePayment(new PaymentRequest()
+                _serviceProvider.GetService<IGooglePayService>().AuthorizePayment(new PaymentRequest()
                 {
                     Issuer = AccountInfoService.Issuer.ToString(),
                     PolicyId = ((AccountInfoService.PolicyType == PolicyTypeEnum.PDP) && _paymentInfoService.PaymentType == PaymentTypeEnum.Regular) ? AccountInfoService.PolicyId : 0,

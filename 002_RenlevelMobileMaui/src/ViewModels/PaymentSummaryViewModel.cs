@@ -29,7 +29,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
         private bool _loading;
         private decimal _paymentAmount;
         private string _paymentMethod;
-        private bool _enableSubmit;
+        private bool _enableSubmit = true;
         private PaymentResponse _paymentResponse;
         private bool _enablePaymentResponse;
         private bool _transactionApproved;
@@ -74,7 +74,6 @@ namespace Renlevel.Mobile.Maui.ViewModels
             _paymentMethodLogoImage = string.Empty;
             _paymentMethodTitle = string.Empty;
             _paymentResponse = null;
-            _paymentMethod = _paymentInfoService.PaymentMethod.PaymentMethod;
 
             var localizeService = _serviceProvider.GetService<ILocalizeService>();
             if (localizeService == null)
@@ -85,6 +84,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
             }
 
             _cultureInfo = localizeService.GetCurrentCultureInfo();
+            PaymentMethod = _paymentInfoService.PaymentMethod?.PaymentMethod;
         }
 
         /// <summary>
@@ -117,9 +117,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
             set
             {
                 _paymentMethod = value;
-                // The PaymentMethod setter rebuilds both the title and the logo. Assigning it is
-                // the only shown way they are filled; the constructor sets the backing field
-                // directly and leaves both empty.
+                // The PaymentMethod setter rebuilds both the title and the logo.
                 var formatedPaymentMethod = string.Empty;
                 if (_paymentInfoService.PaymentMethod != null)
                 {
@@ -157,7 +155,6 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     {
                         case PaymentMethodTypeEnum.ApplePay:
                         case PaymentMethodTypeEnum.GooglePay:
-                        case PaymentMethodTypeEnum.BZPix:
                             break;
                         case PaymentMethodTypeEnum.PIX:
                             paymentMethodLogo = ACHLogo;
@@ -212,7 +209,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     {
                         TransactionRejected = true;
                     }
-                    else if (value.TransactionStatus == TransactionStatusEnum.Confirmed)
+                    else if (value.TransactionStatus == TransactionStatusEnum.Approved)
                     {
                         TransactionApproved = true;
                         // The balance is marked paid only on a confirmed transaction.
@@ -502,7 +499,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     {
                         Issuer = AccountInfoService.Issuer.ToString(),
                         PolicyId = AccountInfoService.PolicyId,
-                        CertificateId = (AccountInfoService.PolicyType == PolicyTypeEnum.INDEPENDEN) && (_paymentInfoService.PaymentType == PaymentTypeEnum.InsurancePremium) ? AccountInfoService.PolicyId : 0,
+                        CertificateId = (AccountInfoService.PolicyType == PolicyTypeEnum.INDEPENDEN) && (_paymentInfoService.PaymentType == PaymentTypeEnum.Regular) ? AccountInfoService.PolicyId : 0,
                         PolicyNumber = AccountInfoService.PolicyNumber,
                         InvoiceNumber = AccountInfoService.PaymentBalanceInvoice,
                         Amount = _paymentInfoService.Amount,
@@ -544,12 +541,12 @@ namespace Renlevel.Mobile.Maui.ViewModels
                             paymentRequest.TokenId = paymentTokenResponse.Token;
                         }
 
-                        if (_paymentInfoService.ProcessorType == PaymentProcessorTypeEnum.BZPix)
+                        if (_paymentInfoService.ProcessorType == PaymentProcessorTypeEnum.Pix)
                         {
                             var pix = _paymentInfoService.Response as BZPixModel;
                             paymentRequest.AuthorizationNumber = pix?.PIXId.ToString();
                             paymentRequest.ReferenceNumber = pix?.Transaction;
-                            // For BZPix, AccountData is replaced with a multi-line quotation
+                            // For Pix, AccountData is replaced with a multi-line quotation
                             // summary. Fees falls back to Fee when Fees is null.
                             paymentRequest.AccountData = $"\r\nBRL Amount: {pix?.Quotation.CreditCard.BRLquantity}\r\nFGN Amount: {pix?.Quotation.CreditCard.FGNquantity}\r\nFees: {pix?.Quotation.CreditCard.Fees ?? pix?.Quotation.CreditCard.Fee}\r\nIOF: {pix?.Quotation.CreditCard.IOF}\r\nExchange Currency: {pix?.Quotation.Currency}\r\nCPF: {pix?.Doc}\r\nName: {pix?.Name}";
                         }
@@ -587,7 +584,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                                     response = new PaymentResponse
                                     {
                                         Status = HttpStatusCode.Created,
-                                        TransactionStatus = TransactionStatusEnum.Confirmed,
+                                        TransactionStatus = TransactionStatusEnum.Approved,
                                         TransactionTag = paymentRequest.ReferenceNumber
                                     };
                                 }
@@ -644,8 +641,8 @@ namespace Renlevel.Mobile.Maui.ViewModels
 
 
                         // Token saving and the balance refresh run only for Created plus
-                        // Confirmed.
-                        if ((response.Status == HttpStatusCode.Created) && (response.TransactionStatus == TransactionStatusEnum.Confirmed))
+                        // Approved.
+                        if ((response.Status == HttpStatusCode.Created) && (response.TransactionStatus == TransactionStatusEnum.Approved))
                         {
                             // This is a non-short-circuit OR of two bools; its result is the same
                             // as with ||.
@@ -723,9 +720,8 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 TransactionMessage = Strings.CheckTransactionTimeout,
             };
 
-            // checkTransactionCount is a field and is never reset, so the 20-attempt budget is
-            // shared by every call on this instance. A second call after the budget is spent skips
-            // the loop and returns the timeout response at once.
+            // checkTransactionCount is a field, so the 20-attempt budget is shared by every call on
+            // this instance (one per summary page).
             while (checkTransactionCount < 20)
             {
                 checkTransactionCount++;
@@ -770,7 +766,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                                 }
                             }
 
-                            // TransactionStatus is Confirmed even for failures. The outcome is
+                            // TransactionStatus is Approved even for failures. The outcome is
                             // carried by Status instead: Created when a guaranteed entry exists,
                             // otherwise ExpectationFailed. The PaymentResponse setter then treats
                             // any non-Created status as rejected.
@@ -779,7 +775,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                                 Status = guaranteed != null ? HttpStatusCode.Created : HttpStatusCode.ExpectationFailed,
                                 StatusDescription = $"{guaranteed?.Data.Status} {failed?.Data.ReasonCode} {failed?.Data.Reason} {failed?.Data.CancellationReason}".Trim(),
                                 TransactionTag = guaranteed != null ? guaranteed.Data.PaymentId : failed.Data.PaymentId,
-                                TransactionStatus = TransactionStatusEnum.Confirmed,
+                                TransactionStatus = TransactionStatusEnum.Approved,
                                 TransactionMessage = statusTx,
                                 Token = paymentInfo.TokenId,
                                 AuthorizationNumber = guaranteed != null ? guaranteed.Data.PaymentId : failed.Data.PaymentId,

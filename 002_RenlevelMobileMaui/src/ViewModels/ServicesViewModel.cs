@@ -1,6 +1,7 @@
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.Maui.Model;
+using MenuItem = Renlevel.Mobile.Maui.Model.MenuItem;
 using Renlevel.Mobile.Maui.Views;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;

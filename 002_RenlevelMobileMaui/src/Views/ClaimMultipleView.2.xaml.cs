@@ -5,10 +5,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Xaml.Internals;
 using Microsoft.Maui.Layouts;
 
-#if IOS
-	using PresentationMode = UIKit.UIModalPresentationStyle;
-#endif
-
 namespace Renlevel.Mobile.Maui.Views;
 
 public partial class ClaimMultipleView : ContentPage
@@ -27,13 +23,6 @@ public partial class ClaimMultipleView : ContentPage
     private StackLayout MedicalRecordFileStack;
     private Image MedicalRecordRemoveFileBtn;
     private Button SaveClaimBtn;
-
-	public ClaimMultipleView()
-	{
-		InitializeComponent();
-
-        BindingContext = App.Current?.Handler?.MauiContext?.Services.GetService<ClaimMultipleViewModel>();
-    }
 
     private void InitializeComponent()
     {
@@ -88,7 +77,7 @@ public partial class ClaimMultipleView : ContentPage
             HorizontalOptions = LayoutOptions.Fill,
             Margin = new Thickness(25, 0, 25, 0)
         };
-        FirstSymptonOrAccidentDate.SetBinding(DatePicker.DateProperty, new Binding("FirstSymptonOrAccidentDate", BindingMode.TwoWay));
+        FirstSymptonOrAccidentDate.SetBinding(DatePicker.DateProperty, new Binding("DateOfServiceDate", BindingMode.TwoWay));
         FirstSymptonOrAccidentDate.SetBinding(DatePicker.MaximumDateProperty, new Binding("MaxDate"));
 
         DateOfServiceStack = new StackLayout
@@ -436,107 +425,4 @@ public partial class ClaimMultipleView : ContentPage
             }
         };
     }
-
-    private void MembersPicker_SelectedIndexChanged(object sender, EventArgs e)
-    {
-        if (MembersPicker.SelectedIndex <= -1)
-            return;
-
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        var memberSelected = vm.GuestClaimant[MembersPicker.SelectedIndex];
-
-        if(memberSelected.HasBankAccount)
-        {
-            BankInformationStack.IsVisible = true;
-            BankInformationStack.IsEnabled = true;
-
-            NoBankInformationStack.IsEnabled = false;
-            NoBankInformationStack.IsVisible = false;
-        }
-        else
-        {
-            BankInformationStack.IsVisible = false;
-            BankInformationStack.IsEnabled = false;
-
-            NoBankInformationStack.IsEnabled = true;
-            NoBankInformationStack.IsVisible = true;
-        }
-    }
-
-    private void ApplyToPremium_CheckedChanged(object sender, CheckedChangedEventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        var aplyPremium = (CheckBox)sender;
-        vm.Model.ApplyToPremium = aplyPremium.IsChecked;
-    }
-
-    private async void InvoicesBtn_Clicked(object sender, EventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        var result = await FilePicker.PickAsync(new PickOptions
-        {
-            PickerTitle = vm.Locator.LanguageService.GetTranslation("ClaimChooseFile"),
-            FileTypes = FilePickerFileType.ImagePng
-        });
-
-        if (result == null)
-            return;
-
-        InvoiceFileStack.IsVisible = true;
-
-        ClaimMultipleViewModel.InvoicePhotoPath = result.FullPath;
-    }
-
-    private async void MedicalRecordBtn_Clicked(object sender, EventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        var result = await FilePicker.PickAsync(new PickOptions
-        {
-            PickerTitle = vm.Locator.LanguageService.GetTranslation("ClaimChooseFile"),
-            FileTypes = FilePickerFileType.ImagePng
-        });
-
-        if (result == null)
-            return;
-
-        MedicalRecordFileStack.IsVisible = true;
-
-        ClaimMultipleViewModel.MainInfoPhotoPath = result.FullPath;
-    }
-
-
-    private void InvoicesRemoveFileBtn_Tapped(object sender, TappedEventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        InvoiceFileStack.IsVisible = false;
-
-        ClaimMultipleViewModel.InvoicePhotoPath = null;
-    }
-
-    private void MedicalRecordRemoveFileBtn_Tapped(object sender, TappedEventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-        MedicalRecordFileStack.IsVisible = false;
-
-        ClaimMultipleViewModel.MainInfoPhotoPath = null;
-    }
-    private void SaveClaimBtn_Clicked(object sender, EventArgs e)
-    {
-        if (BindingContext is not ClaimMultipleViewModel vm)
-            return;
-
-    }
-
 }

@@ -52,7 +52,7 @@ public partial class DocumentsView : ContentPage
         if (_viewModel == null) return;
         if (e.CurrentSelection.Count == 0) return;
 
-        var element = e.CurrentSelection.FirstOrDefault() as Model.Model.DocumentDetail;
+        var element = e.CurrentSelection.FirstOrDefault() as Renlevel.Mobile.Model.Model.DocumentDetail;
         if (element == null) return;
         try
         {

@@ -49,7 +49,7 @@ public partial class IdCardView : ContentPage
     private async void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = ((BindableObject)sender).GetId();
+        var idCardId = BindableProperties.GetId((BindableObject)sender);
         
         await _viewModel.ShowSelectedIdCard(idCardId);
     }
@@ -63,7 +63,7 @@ public partial class IdCardView : ContentPage
     private void TapGestureRecognizerShare_OnTapped(object? sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = ((BindableObject)sender).GetImage().GetId();
+        var idCardId = BindableProperties.GetId(BindableProperties.GetImage((BindableObject)sender));
     
         _viewModel.ShareImage(idCardId);
     }
@@ -71,26 +71,28 @@ public partial class IdCardView : ContentPage
     private async void TapGestureRecognizerFullScreen_OnTapped(object? sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = ((BindableObject)sender)!.GetImage().GetId();
+        var idCardId = BindableProperties.GetId(BindableProperties.GetImage((BindableObject)sender));
         await _viewModel.ShowSelectedIdCard(idCardId);
     }
     
     private async void TapGestureRecognizerFlipImage_OnTapped(object? sender, EventArgs e)
     {
         var view = (sender as BindableObject)!;
-        var idCardImage = view.GetImage();
-        var currentImageId = idCardImage.GetId();
+        var idCardImage = BindableProperties.GetImage(view);
+        var currentImageId = BindableProperties.GetId(idCardImage);
 
         // Throws if no card holds the shown image id.
         var idCardDetail = _viewModel.IdCards.First(x => x.Images.Any(i => i.Id == currentImageId));
 
-        // Throws for a card with only one image. With more than two images, this always picks the
-        // first one that differs, not the next in order.
-        var nextImage = idCardDetail.Images.First(x => x.Id != currentImageId);
+        // A card with only one image has no other side, so the tap does nothing. With more than
+        // two images, this always picks the first one that differs, not the next in order.
+        var nextImage = idCardDetail.Images.FirstOrDefault(x => x.Id != currentImageId);
+        if (nextImage == null)
+            return;
         
         // The id changes before the fade, so Share or Expand tapped during the animation already
         // uses the new side.
-        idCardImage.SetId(nextImage.Id);
+        BindableProperties.SetId(idCardImage, nextImage.Id);
         await idCardImage.FadeTo(0, 250);
 
         idCardImage.Source = ImageSource.FromStream(() => new MemoryStream(nextImage.ImageBytes));

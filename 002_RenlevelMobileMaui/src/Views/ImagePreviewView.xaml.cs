@@ -1,4 +1,3 @@
-using Renlevel.Mobile.Maui.Core.Interfaces.Services;
 using Renlevel.Mobile.Maui.Helpers;
 
 namespace Renlevel.Mobile.Maui.Views;

@@ -5,6 +5,7 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using Renlevel.Mobile.Maui.Controls;
 using Renlevel.Mobile.Maui.Helpers;
+using Renlevel.Mobile.Maui.Views.Invoice;
 
 namespace Renlevel.Mobile.Maui.Views;
 

@@ -50,7 +50,7 @@ public partial class LinksView : ContentPage
             return;
         }
         
-        if (e.CurrentSelection.FirstOrDefault() is Model.Model.Link item == false)
+        if (e.CurrentSelection.FirstOrDefault() is Renlevel.Mobile.Model.Model.Link item == false)
         {
             return;
         }

@@ -75,7 +75,7 @@ public partial class MainView
         // Clearing the selection lets the same entry be tapped again; the handler re-enters with
         // null and returns early.
         DashboardMenuLv.SelectedItem = null;
-        if (itemSelected != null && itemSelected.ItemType != Model.MenuItem.MenuType.Header)
+        if (itemSelected != null && (int)itemSelected.ItemType != -1)
             await _viewModel.ShowNavigationPage(itemSelected.TargetType);
         DashboardMenuLv.SelectedItem = null;
     }

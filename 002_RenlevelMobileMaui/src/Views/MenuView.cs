@@ -7,6 +7,7 @@ using Renlevel.Mobile.Localization;
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Utility;
+using Renlevel.Mobile.MauiCore.Enums;
 using MenuItem = Renlevel.Mobile.Maui.Model.MenuItem;
 
 namespace Renlevel.Mobile.Maui.Views;
@@ -140,9 +141,9 @@ public class MenuView : ContentPage
 
             switch (item.ItemType)
             {
-                case ItemType.Null:
+                case MenuEnums.PageEnum.Empty:
                     return;
-                case ItemType.Call:
+                case MenuEnums.PageEnum.CustomerServiceCall:
                     {
                         var dialer = App.Services.GetService<IDialerService>();
 
@@ -157,7 +158,7 @@ public class MenuView : ContentPage
 
                         break;
                     }
-                case ItemType.Logout:
+                case MenuEnums.PageEnum.Logout:
                     {
                         await Logout();
                         break;

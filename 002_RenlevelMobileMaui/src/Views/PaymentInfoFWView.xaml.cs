@@ -9,6 +9,7 @@ public partial class PaymentInfoFWView
     private int count;
     private string fwResponse;
     private bool flag = true;
+    private bool polling;
 
     public PaymentInfoFWView()
     {
@@ -40,8 +41,11 @@ public partial class PaymentInfoFWView
     }
     private void FlywireWebView_Navigated(object sender, WebNavigatedEventArgs e)
     {
-        // Runs every 3 seconds until flag is false. A new timer starts on each Navigated event, so
-        // several can poll at once.
+        // Runs every 3 seconds until flag is false. Only the first Navigated event starts it, so one
+        // timer polls and the summary step runs once.
+        if (polling)
+            return;
+        polling = true;
         Dispatcher.StartTimer(TimeSpan.FromSeconds(3), () =>
         {
             CallBackFunc();

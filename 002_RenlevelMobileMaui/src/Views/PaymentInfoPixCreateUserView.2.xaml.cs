@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Renlevel.Mobile.Maui.ViewModels;
-using Renlevel.Mobile.Maui.Utils;
 using Renlevel.Mobile.Maui.Controls;
 using Renlevel.Mobile.Maui.Helpers;
 using Microsoft.Maui.Devices;
@@ -18,41 +17,6 @@ public partial class PaymentInfoPixCreateUserView : ContentPage
     private Picker CountryPicker;
     private Picker StatePicker;
     private BorderedEntry CityEntry;
-
-    public PaymentInfoPixCreateUserView()
-    {
-        InitializeComponent();
-    }
-
-    public void OnNextClick(object sender, EventArgs e)
-    {
-        var viewModel = BindingContext as PaymentInfoPixCreateUserViewModel;
-        // The null-forgiving operator assumes the Locator binding has produced this view model;
-        // any other BindingContext throws here.
-        if (viewModel!.IsValidForm)
-        {
-            viewModel.OnNext();
-        }
-    }
-
-    private void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
-    {
-        var viewModel = BindingContext as PaymentInfoPixCreateUserViewModel;
-        viewModel!.SetAddress1();
-    }
-
-    private void StatePicker_SelectedIndexChanged(object sender, EventArgs e)
-    {
-        var viewModel = BindingContext as PaymentInfoPixCreateUserViewModel;
-        viewModel!.SetAddress1();
-    }
-
-    public void CPFIdentificationText_TextChanged(object sender, TextChangedEventArgs e)
-    {
-        var viewModel = BindingContext as PaymentInfoPixCreateUserViewModel;
-        // Runs on every keystroke, so the row tint follows the partial CPF as it is typed.
-        viewModel!.CPFIdentificationIsValid = Validations.IsValidCPFIdentification(e.NewTextValue);
-    }
 
     /// <summary>
     /// Throws when the key is missing from the application resources, and the cast throws when the

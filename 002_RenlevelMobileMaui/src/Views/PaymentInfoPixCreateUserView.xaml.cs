@@ -4,7 +4,6 @@ using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.Model.Model;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
-using Renlevel.Mobile.Helpers;
 using System.Text.RegularExpressions;
 using Renlevel.Mobile.Localization;
 
@@ -182,6 +181,10 @@ public partial class PaymentInfoPixCreateUserView : ContentPage
 
     private void CPFIdentificationText_TextChanged(object sender, TextChangedEventArgs e)
     {
+        // TextChanged also fires inside InitializeComponent, before _viewModel is set, when the
+        // singleton view model still holds the CPF of an earlier visit.
+        if (_viewModel is null)
+            return;
         Entry entry = sender as Entry;
         var regex = new Regex(@"^(\d{3}(\.|)\d{3}(\.|)\d{3}(\-|)\d{2})$");
 

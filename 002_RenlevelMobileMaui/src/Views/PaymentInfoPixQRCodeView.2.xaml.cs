@@ -1,5 +1,4 @@
 namespace Renlevel.Mobile.Maui.Views;
-using Renlevel.Mobile.Maui.Localization;
 using Renlevel.Mobile.Maui.Services;
 using Renlevel.Mobile.Maui.Model;
 using Newtonsoft.Json;

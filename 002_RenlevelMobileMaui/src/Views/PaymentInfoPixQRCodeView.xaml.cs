@@ -1,7 +1,6 @@
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Dispatching;
 using Renlevel.Mobile.Localization;
-using Renlevel.Mobile.Maui.Utils;
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.Model.Model;
 

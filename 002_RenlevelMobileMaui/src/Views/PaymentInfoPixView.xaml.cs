@@ -153,6 +153,10 @@ public partial class PaymentInfoPixView : ContentPage
 
     void OtherCPFText_TextChanged(object sender, TextChangedEventArgs e)
     {
+        // TextChanged can fire during InitializeComponent, before _viewModel is assigned.
+        if (_viewModel is null)
+            return;
+
         Entry cpfText = sender as Entry;
         // Dots and dash are optional, but the checks below let only digits through, so in practice
         // only 11 plain digits match.
@@ -188,10 +192,10 @@ public partial class PaymentInfoPixView : ContentPage
 
     void CPFPicker_SelectedIndexChanged(object sender, EventArgs e)
     {
-        if(this.CPFPicker.SelectedItem is not Model.Model.ContactIdentification) 
+        if(this.CPFPicker.SelectedItem is not Renlevel.Mobile.Model.Model.ContactIdentification) 
             return;
 
-        _viewModel.SelectedIdentificationPicker = this.CPFPicker.SelectedItem as Model.Model.ContactIdentification;
+        _viewModel.SelectedIdentificationPicker = this.CPFPicker.SelectedItem as Renlevel.Mobile.Model.Model.ContactIdentification;
 
         // An IdentificationId above zero means a saved ID: typed text is cleared and the entry
         // locked. Zero or below seems to be the item that asks for a typed CPF.

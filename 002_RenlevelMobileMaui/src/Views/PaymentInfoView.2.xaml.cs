@@ -11,6 +11,19 @@ namespace Renlevel.Mobile.Maui.Views
 {
   public partial class PaymentInfoView : ContentPage
   {
+    private StackLayout MainContainer;
+    private StackLayout TbCreditCard;
+    private StackLayout TbACH;
+    private BorderedEntry EtCardName;
+    private BorderedEntry EtCardNumber;
+    private BorderedEntry EtCardExpiration;
+    private BorderedEntry EtCardCVV;
+    private BorderedEntry EtAccountName;
+    private BorderedEntry EtAccountABA;
+    private BorderedEntry EtAccountNumber;
+    private BorderedEntry EtAccountCheck;
+    private BorderedEntry EtAccountNumberConfirmation;
+
     /// <summary>
     /// Builds the page in code. MemberNotNull lets the compiler treat every listed field as set
     /// once this returns, so each field needs an assignment below. Resources is created first
@@ -234,7 +247,7 @@ namespace Renlevel.Mobile.Maui.Views
       accountAbaContainer.Children.Add(accountAbaEntry);
       accountNumbersGrid.Children.Add(accountAbaContainer);
 
-      var accountNumberContainer = CreateFieldContainer("AccountNameIsValid", boolToValidationColorConverter);
+      var accountNumberContainer = CreateFieldContainer("AccountNumberIsValid", boolToValidationColorConverter);
       Grid.SetColumn(accountNumberContainer, 1);
       accountNumberContainer.Margin = new Thickness(4, 10, 0, 0);
       var accountNumberEntry = CreateNumericEntry("AccountNumber", "AccountNumber");

@@ -93,13 +93,14 @@ namespace Renlevel.Mobile.Maui.Views
                     await _viewModel.LoadPolicyContactInfo();
 
                     var viewType = typeof(PaymentInfoView);
-                    // For the Itau issuer, the choice of Pix picks the Pix screen and anything
-                    // else picks the FW screen. Other issuers keep PaymentInfoView.
-                    if (_viewModel.AccountInfoService.Issuer == Model.Enums.IssuerEnum.Itau && _viewModel.PixPayment)
+                    // For the Columbia issuer, the one the view model offers Pix to, the choice of
+                    // Pix picks the Pix screen and anything else picks the FW screen. Other issuers
+                    // keep PaymentInfoView.
+                    if (_viewModel.AccountInfoService.Issuer == Renlevel.Mobile.Model.Enums.IssuerEnum.Columbia && _viewModel.PixPayment)
                     {
                         viewType = typeof(PaymentInfoPixView);
                     }
-                    if (_viewModel.AccountInfoService.Issuer == Model.Enums.IssuerEnum.Itau && !_viewModel.PixPayment)
+                    if (_viewModel.AccountInfoService.Issuer == Renlevel.Mobile.Model.Enums.IssuerEnum.Columbia && !_viewModel.PixPayment)
                     {
                         viewType = typeof(PaymentInfoFWView);
                     }

@@ -28,9 +28,9 @@ public partial class PaymentSummaryView : ContentPage
     {
         base.OnAppearing();
 
-        // Getnet and Pix submit as soon as the page appears, without waiting for the button;
+        // Flywire and Pix submit as soon as the page appears, without waiting for the button;
         // OnAppearing can fire again on return to this page.
-        if (_viewModel.ProcessorType is PaymentProcessorTypeEnum.Getnet or PaymentProcessorTypeEnum.Pix)
+        if (_viewModel.ProcessorType is PaymentProcessorTypeEnum.Flywire or PaymentProcessorTypeEnum.Pix)
         {
             SubmitPaymentAsync();
         }
@@ -52,18 +52,17 @@ public partial class PaymentSummaryView : ContentPage
         // IsBusy is cleared only after this call returns; an exception here leaves the busy
         // overlay shown.
         _viewModel.PaymentResponse = await _viewModel.SubmitPayment();
-        // Verifica se a requisição teve sucesso e se o status da transação é "Pago"
+        // Verifica se a requisição teve sucesso e se o status da transação é "Aprovado"
         if ((_viewModel.PaymentResponse.Status == System.Net.HttpStatusCode.Created ||
              _viewModel.PaymentResponse.Status == System.Net.HttpStatusCode.OK) &&
-            (_viewModel.PaymentResponse.TransactionStatus == TransactionStatusEnum.Paid ||
-             _viewModel.PaymentResponse.TransactionStatus == TransactionStatusEnum.Approved))
+            _viewModel.PaymentResponse.TransactionStatus == TransactionStatusEnum.Approved)
         {
             // Buscando a página PaymentMethodView na pilha de navegação
             var paymentMethodView = Navigation.NavigationStack
                 .FirstOrDefault(x => x.GetType() == typeof(PaymentMethodView));
 
             // Remove a página de PaymentInfoView da pilha de navegação
-            if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Getnet)
+            if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Flywire)
                 _viewModel.RemoveNavigationPage(typeof(PaymentInfoFWView));
             else if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Pix)
             {
@@ -85,7 +84,7 @@ public partial class PaymentSummaryView : ContentPage
         {
             // On failure the processor's info pages are still removed, but the method page stays
             // so another method can be chosen.
-            if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Getnet)
+            if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Flywire)
                 _viewModel.RemoveNavigationPage(typeof(PaymentInfoFWView));
             else if (_viewModel.ProcessorType == PaymentProcessorTypeEnum.Pix)
             {

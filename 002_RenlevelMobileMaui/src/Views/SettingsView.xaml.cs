@@ -53,7 +53,7 @@ namespace Renlevel.Mobile.Maui.Views
         private async void LanguagePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             LanguagePicker.IsEnabled = false;
-            if (LanguagePicker.SelectedItem is Model.Model.Language selectedItem)
+            if (LanguagePicker.SelectedItem is Renlevel.Mobile.Model.Model.Language selectedItem)
             {
                 await _viewModel.ChangeLanguage(selectedItem);
             }

@@ -16,7 +16,7 @@ public partial class TeleMedicine1View : ContentPage
             // after InitializeComponent.
             _viewModel = (TeleMedicineViewModel)BindingContext;
             _viewModel.Navigation = this.Navigation;
-            // The view model also gets this page, which TeleMedicineView never sets.
+            // The view model also gets this page, as TeleMedicineView does.
             _viewModel.Page       = this;
         }
         catch (Exception ex)

@@ -17,6 +17,7 @@ public partial class TeleMedicineView : ContentPage
             // after InitializeComponent has applied it.
             _viewModel = (TeleMedicineViewModel)BindingContext;
             _viewModel.Navigation = this.Navigation;
+            _viewModel.Page = this;
         }
         catch (Exception ex)
         {
@@ -31,6 +32,19 @@ public partial class TeleMedicineView : ContentPage
         base.OnAppearing();
 
         await _viewModel.LoadMembers();
+    }
+
+    private async void MembersLv_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+    {
+        var member = MembersLv.SelectedItem as MemberDetail;
+        // Clearing the selection fires ItemSelected again with a null item; the null check
+        // below swallows that second call. Clearing also lets the same member be tapped twice
+        // in a row.
+        MembersLv.SelectedItem = null;
+        if (member == null)
+            return;
+
+        await _viewModel.GetTeleMedicineUrl(member);
     }
 
     private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)

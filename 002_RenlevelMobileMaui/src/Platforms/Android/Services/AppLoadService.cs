@@ -4,7 +4,6 @@ using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Platforms.Android.Constants;
 using Renlevel.Mobile.Model.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;
-using Renlevel.Mobile.Model.Model.Member;
 
 namespace Renlevel.Mobile.Maui.Platforms.Android.Services
 {

@@ -1,0 +1,7 @@
+namespace Renlevel.Mobile.Maui.Contracts.Services
+{
+    public interface IApplePayService
+    {
+        bool IsEnabled();
+    }
+}

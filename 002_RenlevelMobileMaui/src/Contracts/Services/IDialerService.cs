@@ -1,0 +1,7 @@
+namespace Renlevel.Mobile.Maui.Contracts.Services
+{
+    public interface IDialerService
+    {
+        void MakeCall(string number);
+    }
+}
