@@ -113,7 +113,8 @@ public static class Gateways
             var c = d.Pix.FirstOrDefault(x => x.Pix.PIXUUId == r.Q("pixUUId"));
             if (c == null) return new BZPixStatusModel { ExceptionMessage = "FailedRequest" };
             if (c.Status == "pending" && c.Pix.ExpireAt < DateTime.Now) c.Status = "expired";
-            return new BZPixStatusModel { PixId = c.Pix.PIXId.ToString(), PixStatus = c.Status, V9853 = c.Pix.Transaction };
+            // The app polls while the status is empty: a charge not yet paid answers no status.
+            return new BZPixStatusModel { PixId = c.Pix.PIXId.ToString(), PixStatus = c.Status == "pending" ? "" : c.Status, V9853 = c.Pix.Transaction };
         });
         app.Post<BZCreateUserModelRequest>("BZRegister", (u, r) =>
         {

@@ -128,12 +128,12 @@ public class MainViewModel : BaseViewModel
     }
 
     /// <summary>
-    /// Only issuer YAIS pays in the app; every other issuer is offered the web portal after
-    /// confirming.
+    /// Issuers YAIS and Columbia (whose members the payment page offers Flywire and PIX) pay in
+    /// the app; every other issuer is offered the web portal after confirming.
     /// </summary>
     public async void ShowPayment()
     {
-        if (AccountInfoService.Issuer != IssuerEnum.YAIS)
+        if (AccountInfoService.Issuer != IssuerEnum.YAIS && AccountInfoService.Issuer != IssuerEnum.Columbia)
         {
             var result = await DialogService.ShowDialogAsync(Strings.MemberPortalMessage, Strings.Confirmation, Strings.Ok, Strings.Cancel);
             if (result == true)
