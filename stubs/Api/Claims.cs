@@ -121,7 +121,8 @@ public static class Claims
             p.Prescriptions.Add(new MedicalNotificationDetail { MedicalNotificationId = d.NextId++, CreatedDate = DateTime.Now, MemberName = $"{m.FirstName} {m.LastName}",
                 Status = Json.SL("Received", "Recibido", "Recebido"), IntakeNumber = $"RX{d.NextId}", Diagnostic = ph.Diagnostic, DoctorName = ph.DoctorName,
                 PhoneNumber = ph.MemberPhone, PrescriptionImg = ph.PrescriptionFrontPhoto });
-            return true;
+            // The app reads the answer as an HttpResponseMessage (MedicalIntakeRepository), so it gets that shape.
+            return new { StatusCode = 200, ReasonPhrase = "Saved" };
         });
         app.Get("PrescriptionUrl", r => d.Policy(r.Int("policyId"))?.Prescriptions.OrderByDescending(x => x.CreatedDate).ToList() ?? new());
         app.Get("PrescriptionDetailsUrl", r => (object)d.Policies.SelectMany(p => p.Prescriptions).FirstOrDefault(x => x.IntakeNumber == r.Q("intakeNumber"))

@@ -28,7 +28,41 @@ internal static class Essentials
         var outside = new Outside(phone);
         foreach (var type in new[] { typeof(Launcher), typeof(Browser), typeof(Email), typeof(PhoneDialer), typeof(Share), typeof(Clipboard), typeof(FilePicker), typeof(MediaPicker) })
             Set(type, "SetDefault", outside);
+        FileTypes();
     }
+
+    /// <summary>
+    /// The file types the platform builds of Essentials give FilePickerFileType (Images, Png, Jpeg, Videos, Pdf),
+    /// and reading a picked file (FileBase.OpenReadAsync); the portable build throws in their place and has no
+    /// setter, so those methods are patched (Harmony).
+    /// </summary>
+    private static void FileTypes()
+    {
+        var harmony = new HarmonyLib.Harmony("phone.filetypes");
+        foreach (var kind in new[] { "Image", "Png", "Jpeg", "Video", "Pdf" })
+            harmony.Patch(typeof(FilePickerFileType).GetMethod($"Platform{kind}FileType", BindingFlags.NonPublic | BindingFlags.Static),
+                prefix: new HarmonyLib.HarmonyMethod(typeof(Essentials).GetMethod($"{kind}Type", BindingFlags.NonPublic | BindingFlags.Static)));
+        harmony.Patch(typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.NonPublic | BindingFlags.Instance),
+            prefix: new HarmonyLib.HarmonyMethod(typeof(Essentials).GetMethod(nameof(OpenRead), BindingFlags.NonPublic | BindingFlags.Static)));
+    }
+
+    private static bool OpenRead(FileBase __instance, ref Task<Stream> __result)
+    {
+        __result = Task.FromResult<Stream>(File.OpenRead(__instance.FullPath));
+        return false;
+    }
+
+    private static bool Types(out FilePickerFileType result, params string[] mimeTypes)
+    {
+        result = new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>> { [DevicePlatform.Android] = mimeTypes });
+        return false;
+    }
+
+    private static bool ImageType(ref FilePickerFileType __result) => Types(out __result, "image/png", "image/jpeg");
+    private static bool PngType(ref FilePickerFileType __result) => Types(out __result, "image/png");
+    private static bool JpegType(ref FilePickerFileType __result) => Types(out __result, "image/jpeg");
+    private static bool VideoType(ref FilePickerFileType __result) => Types(out __result, "video/*");
+    private static bool PdfType(ref FilePickerFileType __result) => Types(out __result, "application/pdf");
 
     private static void Set(Type essentials, string method, object implementation) =>
         essentials.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [implementation]);

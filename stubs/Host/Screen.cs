@@ -194,6 +194,8 @@ public sealed class Screen(PhoneHost phone)
         var items = cells.Select(c => c.BindingContext).ToList();
         depth = Line(depth, list, $"[list: {cells.Count} items] (select N INDEX)");
         Items[list] = items;
+        if (list.HeaderElement is View header)
+            Walk(header, depth);
         for (var i = 0; i < cells.Count; i++)
         {
             _text.Append(' ', depth * 2).AppendLine($"[{i}]{(items[i] != null && Equals(items[i], selected) ? " (selected)" : "")}");
@@ -205,6 +207,8 @@ public sealed class Screen(PhoneHost phone)
                 case EntryCell entryCell: _text.Append(' ', depth * 2 + 2).AppendLine($"{entryCell.Label} [entry: {entryCell.Text}]"); break;
             }
         }
+        if (list.FooterElement is View footer)
+            Walk(footer, depth);
     }
 
     private void RenderItems(ItemsView view, int depth)

@@ -88,6 +88,7 @@ namespace Renlevel.Mobile.Maui.Views
                 if (MembersPicker.SelectedItem is not MemberDetail) { return; }
 
                 _viewModel.SelectedMembersPicker = (MemberDetail)MembersPicker.SelectedItem;
+                _viewModel.ClaimTemp.MemberId = _viewModel.SelectedMembersPicker.MemberId;
 
                 // A member id of 0 or less, as on the fallback MemberDetail, skips the payment
                 // lookup.

@@ -1,0 +1,79 @@
+using Renlevel.Mobile.Localization;
+using Xunit;
+
+namespace Renlevel.Mobile.Tests.Jobs;
+
+[Collection("app")]
+public class ClaimJobs(AppFixture app)
+{
+    // A 1x1 PNG, as a photo from the phone's gallery.
+    private static readonly string Photo = WritePhoto();
+
+    private static string WritePhoto()
+    {
+        var path = Path.Combine(Path.GetTempPath(), "renlevel-bill.png");
+        File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+        return path;
+    }
+
+    private string Claims()
+    {
+        app.Login("member", "Member#2024");
+        app.Open(Strings.Claims);
+        return app.Pick(Strings.PickMember, 0);
+    }
+
+    [Fact]
+    public void J24_ClaimsPerMemberWithTotalAndPaging()
+    {
+        var screen = Claims();
+        var total = System.Text.RegularExpressions.Regex.Match(screen, Strings.TotalClaim + @"\n.*:\n\s*\d+\. (\d+)\n").Groups[1].Value;
+        Assert.True(int.Parse(total) > 20, screen);
+        Assert.Contains("[list: 20 items]", screen);
+        Assert.Contains($"[list: {total} items]", app.Run($"scroll {app.N("[scroll area]")}"));
+    }
+
+    [Fact]
+    public void J25_ClaimDetailOpensItsEob()
+    {
+        Claims();
+        app.Select(0);
+        Assert.Equal("ClaimDetailView", app.Page.GetType().Name);
+        app.Tap(Strings.ViewEOB);
+        Assert.Contains("ViewReportEobUrl?claimId=", app.Said);
+    }
+
+    [Fact]
+    public void J26_SubmitANewClaimWithABill()
+    {
+        Claims();
+        app.Tap("[button " + Strings.SubmitClaim);
+        app.Run($"check {app.N("[ ]")}");
+        app.Tap("[button " + Strings.Next);
+        Assert.Equal("ClaimMultipleView", app.Page.GetType().Name);
+        app.Pick(Strings.PickMember, 0);
+        app.Run($"type {app.N("[date")} {DateTime.Today.AddDays(-7):yyyy-MM-dd}");
+        app.Tap("[button " + Strings.SelectFiles);
+        app.Tap("[button " + Strings.SelectFiles);
+        app.Answer(Photo);
+        app.Tap("[toolbar " + Strings.Continue);
+        app.Tap("[button " + Strings.SubmitClaim);
+        Assert.Contains(Strings.Successful, app.Question);
+    }
+
+    [Fact]
+    public void J27_AttachPreviewAndDeleteClaimFiles()
+    {
+        Claims();
+        app.Tap("[button " + Strings.SubmitClaim);
+        app.Run($"check {app.N("[ ]")}");
+        app.Tap("[button " + Strings.Next);
+        app.Tap("[button " + Strings.SelectFiles, app.N(Strings.MedicalRecords));
+        app.Tap("[button " + Strings.SelectFiles);
+        Assert.Contains("[list: 1 items]", app.Answer(Photo));
+        app.Tap("[button " + Strings.Preview);
+        Assert.Contains("ClaimPreviewDocument?tempId=", app.Said);
+        app.Tap("iconclose.png");
+        Assert.Contains("[list: 0 items]", app.Screen);
+    }
+}
