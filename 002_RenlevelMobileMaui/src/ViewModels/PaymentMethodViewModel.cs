@@ -545,10 +545,10 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     };
                 }));
 
-                // Depends on CheckPlatformPaymentEnabled having run first. The wallet goes after
-                // the saved cards.
+                // Depends on CheckPlatformPaymentEnabled having run first. Inserting at Count - 1
+                // places the wallet before the last saved card; with no saved cards it goes first.
                 if (_platformPayEnabled)
-                    PaymentMethods.Insert(PaymentMethods.Count, new RadioButtonGroupItem
+                    PaymentMethods.Insert(Math.Max(PaymentMethods.Count - 1, 0), new RadioButtonGroupItem
                     {
                         Value = 0,
                         LogoImage = PlatformPayLogo,

@@ -49,7 +49,7 @@ public partial class IdCardView : ContentPage
     private async void TapGestureRecognizer_OnTapped(object sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = BindableProperties.GetId((BindableObject)sender);
+        var idCardId = ((BindableObject)sender).GetId();
         
         await _viewModel.ShowSelectedIdCard(idCardId);
     }
@@ -63,7 +63,7 @@ public partial class IdCardView : ContentPage
     private void TapGestureRecognizerShare_OnTapped(object? sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = BindableProperties.GetId(BindableProperties.GetImage((BindableObject)sender));
+        var idCardId = ((BindableObject)sender).GetImage().GetId();
     
         _viewModel.ShareImage(idCardId);
     }
@@ -71,28 +71,26 @@ public partial class IdCardView : ContentPage
     private async void TapGestureRecognizerFullScreen_OnTapped(object? sender, EventArgs e)
     {
         //Get IdCardId from Id property
-        var idCardId = BindableProperties.GetId(BindableProperties.GetImage((BindableObject)sender));
+        var idCardId = ((BindableObject)sender)!.GetImage().GetId();
         await _viewModel.ShowSelectedIdCard(idCardId);
     }
     
     private async void TapGestureRecognizerFlipImage_OnTapped(object? sender, EventArgs e)
     {
         var view = (sender as BindableObject)!;
-        var idCardImage = BindableProperties.GetImage(view);
-        var currentImageId = BindableProperties.GetId(idCardImage);
+        var idCardImage = view.GetImage();
+        var currentImageId = idCardImage.GetId();
 
         // Throws if no card holds the shown image id.
         var idCardDetail = _viewModel.IdCards.First(x => x.Images.Any(i => i.Id == currentImageId));
 
-        // A card with only one image has no other side, so the tap does nothing. With more than
-        // two images, this always picks the first one that differs, not the next in order.
-        var nextImage = idCardDetail.Images.FirstOrDefault(x => x.Id != currentImageId);
-        if (nextImage == null)
-            return;
+        // Throws for a card with only one image. With more than two images, this always picks the
+        // first one that differs, not the next in order.
+        var nextImage = idCardDetail.Images.First(x => x.Id != currentImageId);
         
         // The id changes before the fade, so Share or Expand tapped during the animation already
         // uses the new side.
-        BindableProperties.SetId(idCardImage, nextImage.Id);
+        idCardImage.SetId(nextImage.Id);
         await idCardImage.FadeTo(0, 250);
 
         idCardImage.Source = ImageSource.FromStream(() => new MemoryStream(nextImage.ImageBytes));

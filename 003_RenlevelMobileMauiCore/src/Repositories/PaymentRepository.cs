@@ -211,9 +211,9 @@ namespace Renlevel.Mobile.MauiCore.Repositories
                 hmacEncoded = BitConverter.ToString(PCLCrypto.WinRTCrypto.CryptographicEngine.Sign(hmac, System.Text.Encoding.UTF8.GetBytes(concatenatedParams)));
                 hmacEncoded = hmacEncoded.Replace("-", "").ToLower();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                throw ex;
             }
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(hmacEncoded));
         }

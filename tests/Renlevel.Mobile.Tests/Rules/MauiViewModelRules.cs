@@ -215,6 +215,21 @@ public class PaymentMethodRules
         Assert.Same(_token, _payment.PaymentMethod);
     }
 
+    /// <summary>An enabled platform wallet (value 0) is offered, also to a member with no saved card.</summary>
+    [Fact]
+    public async Task Enabled_wallet_is_offered_without_saved_cards()
+    {
+        var wallet = Fake<IGooglePayService>.Of((m, a) => true);
+        IServiceProvider services = null;
+        services = Fake<IServiceProvider>.Of((m, a) => (Type)a[0] == typeof(IGooglePayService) ? wallet
+            : (Type)a[0] == typeof(IServiceProvider) ? services : TheApp.Services.GetService((Type)a[0]));
+        var vm = ActivatorUtilities.CreateInstance<PaymentMethodViewModel>(services,
+            _account, _payment, Fake<IPaymentDataService>.Of((m, a) => new List<PaymentTokenModel>()));
+        vm.CheckPlatformPaymentEnabled();
+        await vm.LoadPaymentMethods();
+        Assert.Equal([0, (int)TokenSourceEnum.UseAnotherCard], vm.PaymentMethods.Select(p => (int)p.Value));
+    }
+
     [Theory]
     [InlineData(IssuerEnum.Columbia, PaymentProcessorTypeEnum.Stripe, true, 150.25, true)]
     [InlineData(IssuerEnum.GoBe, PaymentProcessorTypeEnum.Pay360, false, 0, false)]
