@@ -87,7 +87,7 @@ public static class Gateways
             var s = d.Flywire.LastOrDefault(x => x.Query == key && !x.Served);
             if (s == null && d.PolicyByNumber(r.Q("PolicyNumber")) != null && r.Dec("Amount") > 0)
                 d.Flywire.Add(s = new FwSession { Reference = $"BDI{d.NextId++}", Query = key, PolicyNumber = r.Q("PolicyNumber"), Amount = r.Dec("Amount"),
-                    InvoiceNumber = r.Q("InvoiceNumber"), ActionType = r.Q("ActionType") });
+                    InvoiceNumber = r.Q("InvoiceNumber") });
             var response = s?.Response == null ? "" : JsonConvert.SerializeObject(s.Response);
             if (s?.Response != null) s.Served = true;
             var js = JsonConvert.ToString(response, '"', StringEscapeHandling.EscapeHtml);
@@ -212,7 +212,8 @@ public static class Gateways
                 Reference = fwRef, BDReference = s.Reference, Signature = Hex(s.Reference, fwRef), Status = "success", PaymentMethod = method,
                 Amount = s.Amount, AmountCurrency = "USD", PayerAmount = s.Amount, PayerAmountCurrency = "USD",
                 BankTransferDueDate = method == "bank_transfer" ? DateTime.Today.AddDays(7) : default,
-                Token = method == "card" && s.ActionType == "CreateToken" ? Tokenize(d, number, expiry, null, null) : null,
+                // The hosted page tokenizes every card it takes, so the app never tokenizes a Flywire card itself.
+                Token = method == "card" ? Tokenize(d, number, expiry, null, null) : null,
                 Last4Digits = method == "card" ? number[^4..] : null, CardType = method == "card" ? Cards.Brand(number) : null,
                 ExpirationMonth = method == "card" ? expiry[..2] : null, ExpirationYear = method == "card" ? "20" + expiry[2..] : null
             }

@@ -107,7 +107,7 @@ public class CardToken { public string Brand, Last4, Expiry, Name, Country; }
 public class PixCharge { public BZPixModel Pix; public string Status = "pending"; public decimal Amount, Brl; public int PolicyId, PaymentId; public string InvoiceNumber; }
 public class FwSession
 {
-    public string Reference, Query, Status = "open", PolicyNumber, InvoiceNumber, ActionType;
+    public string Reference, Query, Status = "open", PolicyNumber, InvoiceNumber;
     public decimal Amount;
     public bool Served;
     public int PaymentId;

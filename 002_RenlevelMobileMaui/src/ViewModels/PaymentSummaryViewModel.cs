@@ -520,9 +520,8 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     // Validate card token
                     PaymentResponse? paymentTokenResponse = null;
                     // This check tests Token for null, while the country lookup above tests for
-                    // empty. A card whose token is an empty string, or one paid on the hosted
-                    // Flywire page, skips tokenization here.
-                    if ((paymentMethod.Token is null) && (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard) && (_paymentInfoService.ProcessorType != PaymentProcessorTypeEnum.Flywire))
+                    // empty. A card whose token is an empty string skips tokenization here.
+                    if ((paymentMethod.Token is null) && (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard))
                     {
                         paymentTokenResponse = await _paymentDataService.GetCardPaymentToken(paymentRequest);
                     }
