@@ -316,7 +316,7 @@ public class ClaimMultipleViewModel : BaseViewModel
     public void CleanData()
     {
         _files = new List<ClaimFileTemp>();
-        _dateOfServiceDate = DateTime.Today;
+        DateOfServiceDate = DateTime.Today;
         _members = new();
         _selectedMembersPicker = new();
         _isApplyToPremium = false;

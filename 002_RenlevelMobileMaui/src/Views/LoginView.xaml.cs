@@ -45,4 +45,11 @@ public partial class LoginView : ContentPage
             throw;
         }
     }
+
+    protected override bool OnBackButtonPressed()
+    {
+        // Returning true swallows the back button after a logout, so it can't return to the
+        // signed-in pages.
+        return _viewModel.LoggedOut || base.OnBackButtonPressed();
+    }
 }

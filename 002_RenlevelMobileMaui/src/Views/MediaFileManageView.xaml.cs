@@ -87,6 +87,10 @@ public partial class MediaFileManageView : ContentPage
         // when it appears again.
         _viewModel.GetMediaFilesMultiple(_viewModel.Files.ToList(), Title);
 
+        // After a preview, the merged preview file is removed from the server.
+        if (_viewModel.TempId > 0)
+            _viewModel.GetMediaFiles();
+
         if (_viewModel.Files.Any())
             await Navigation.PopAsync(true);
     }

@@ -51,7 +51,7 @@ public class ClaimJobs(AppFixture app)
         app.Run($"check {app.N("[ ]")}");
         app.Tap("[button " + Strings.Next);
         Assert.Equal("ClaimMultipleView", app.Page.GetType().Name);
-        app.Pick(Strings.PickMember, 0);
+        Assert.Contains($"[date: {DateTime.Today:yyyy-MM-dd}]", app.Pick(Strings.PickMember, 0));
         app.Run($"type {app.N("[date")} {DateTime.Today.AddDays(-7):yyyy-MM-dd}");
         app.Tap("[button " + Strings.SelectFiles);
         app.Tap("[button " + Strings.SelectFiles);
@@ -72,8 +72,13 @@ public class ClaimJobs(AppFixture app)
         app.Tap("[button " + Strings.SelectFiles);
         Assert.Contains("[list: 1 items]", app.Answer(Photo));
         app.Tap("[button " + Strings.Preview);
-        Assert.Contains("ClaimPreviewDocument?tempId=", app.Said);
+        var preview = System.Text.RegularExpressions.Regex.Match(app.Said, @"http\S*ClaimPreviewDocument\?tempId=\d+").Value;
+        Assert.Equal(System.Net.HttpStatusCode.OK, app.Http.GetAsync(preview).Result.StatusCode);
         app.Tap("iconclose.png");
         Assert.Contains("[list: 0 items]", app.Screen);
+        app.Tap("[button " + Strings.SelectFiles);
+        app.Answer(Photo);
+        app.Tap("[toolbar " + Strings.Continue);
+        Assert.Equal(System.Net.HttpStatusCode.NotFound, app.Http.GetAsync(preview).Result.StatusCode);
     }
 }

@@ -53,5 +53,6 @@ public class LoginJobs(AppFixture app)
         app.Answer("1");
         Assert.Contains("[button Log in]", app.Screen);
         Assert.Contains("member", app.Screen);
+        Assert.Contains("[button Log in]", app.Run("back"));
     }
 }
