@@ -2,6 +2,7 @@ using System.Globalization;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
+using Renlevel.Mobile.MauiCore.Enums;
 
 namespace Renlevel.Mobile.Maui.Views;
 
@@ -75,7 +76,7 @@ public partial class MainView
         // Clearing the selection lets the same entry be tapped again; the handler re-enters with
         // null and returns early.
         DashboardMenuLv.SelectedItem = null;
-        if (itemSelected != null && (int)itemSelected.ItemType != -1)
+        if (itemSelected != null && itemSelected.ItemType != MenuEnums.PageEnum.Empty)
             await _viewModel.ShowNavigationPage(itemSelected.TargetType);
         DashboardMenuLv.SelectedItem = null;
     }

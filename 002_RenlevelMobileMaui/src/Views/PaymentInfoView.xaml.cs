@@ -53,7 +53,6 @@ public partial class PaymentInfoView : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
-        // Card and ACH are each offered only when the user holds their permission for the current issuer.
         _viewModel.EnableCreditCardPayment = SecurityHelper.HasPermission("Pay.CreditCard", _accountInfoService.Issuer.ToString());
         // ACH is offered only when the user holds the "Pay.ACH" permission for the current issuer.
         _viewModel.EnableACHPayment = SecurityHelper.HasPermission("Pay.ACH", _accountInfoService.Issuer.ToString());

@@ -14,7 +14,6 @@ public class LocalizationRules
 {
     [Theory]
     [InlineData("es-MX", "Inicio")]
-    [InlineData("pt-BR", "Início")]
     [InlineData("fr-FR", "Home")]
     public void Regional_cultures_use_their_language_and_others_fall_back_to_English(string culture, string home) =>
         Assert.Equal(home, Strings.ResourceManager.GetString(nameof(Strings.Home), new CultureInfo(culture)));

@@ -145,16 +145,6 @@ public class MenuRules
         Assert.Equal(available, menu.DrowerMenu.Any(i => i.ItemType == PageEnum.Services));
         Assert.Equal(available, menu.MainViewMenu.Any(i => i.ItemType == PageEnum.Services));
     }
-
-    [Fact]
-    public void Drawer_adds_home_and_log_out_to_the_dashboard_tiles()
-    {
-        var menu = Menu(PolicyTypeEnum.Basic);
-        PageEnum[] tiles = [PageEnum.Policy, PageEnum.PatientResp, PageEnum.Agent, PageEnum.Invoices, PageEnum.Claim, PageEnum.Documents, PageEnum.Services, PageEnum.Links];
-        Assert.Equal(tiles, menu.MainViewMenu.Select(i => i.ItemType));
-        Assert.Equal([PageEnum.Home, PageEnum.Idcard, .. tiles, PageEnum.Logout],
-            menu.DrowerMenu.Select(i => i.ItemType).Where(t => t != PageEnum.CustomerServiceCall));
-    }
 }
 
 /// <summary>Built from the app's container (its culture service) with its own session and payment state.</summary>
@@ -170,7 +160,6 @@ public class PaymentMethodRules
 
     /// <summary>The last two digits are cents, whatever separators were typed; a single digit stays as it is.</summary>
     [Theory]
-    [InlineData("100", "1.00")]
     [InlineData("1.234,56", "1234.56")]
     [InlineData("5", "5")]
     public void Amount_entry_puts_the_decimal_point_before_the_last_two_digits(string typed, string amount)

@@ -16,7 +16,10 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             _centersExcellenceRepository = centersExcellenceRepository;
         }
 
-        public async Task<List<ContactAddress>> GetPolicyAddress(int policyId) => await _centersExcellenceRepository.GetPolicyAddress(policyId);
+        public async Task<List<ContactAddress>> GetPolicyAddress(int policyId)
+        {
+            return await _centersExcellenceRepository.GetPolicyAddress(policyId);
+        }
 
         public async Task<List<ProviderResponse>> GetProvidersByAddress(ContactAddress contactAddress, int networkId, int languageId, int specialtyId = 0)
         {
@@ -41,14 +44,29 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             });
         }
 
-        public async Task<List<Country>> GetCountriesByNetworkId(int networkId) => await _centersExcellenceRepository.GetCountriesByNetworkId(networkId);
+        public async Task<List<Country>> GetCountriesByNetworkId(int networkId)
+        {
+            return await _centersExcellenceRepository.GetCountriesByNetworkId(networkId);
+        }
 
-        public async Task<List<Province>> GetProvincesByNetworkId(int networkId, int countryId) => await _centersExcellenceRepository.GetProvincesByNetworkId(networkId, countryId);
+        public async Task<List<Province>> GetProvincesByNetworkId(int networkId, int countryId)
+        {
+            return await _centersExcellenceRepository.GetProvincesByNetworkId(networkId, countryId);
+        }
 
-        public async Task<List<City>> GetCitiesByNetworkId(int networkId, int countryId, int provinceId) => await _centersExcellenceRepository.GetCitiesByNetworkId(networkId, countryId, provinceId);
+        public async Task<List<City>> GetCitiesByNetworkId(int networkId, int countryId, int provinceId)
+        {
+            return await _centersExcellenceRepository.GetCitiesByNetworkId(networkId, countryId, provinceId);
+        }
 
-        public async Task<List<ProviderSpecialty>> GetSpecialtiesByNetworkId(int networkId) => await _centersExcellenceRepository.GetSpecialtiesByNetworkId(networkId);
+        public async Task<List<ProviderSpecialty>> GetSpecialtiesByNetworkId(int networkId)
+        {
+            return await _centersExcellenceRepository.GetSpecialtiesByNetworkId(networkId);
+        }
 
-        public async Task<List<Network>> GetNetworks() => await _centersExcellenceRepository.GetNetworks();
+        public async Task<List<Network>> GetNetworks()
+        {
+            return await _centersExcellenceRepository.GetNetworks();
+        }
     }
 }

@@ -16,10 +16,19 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             _medicalIntakeRepository = medicalIntakeRepository;
         }
 
-        public async Task<HttpResponseMessage> SavePharmacy(Pharmacy pharmacy) => await _medicalIntakeRepository.SavePharmacy(pharmacy);
+        public async Task<HttpResponseMessage> SavePharmacy(Pharmacy pharmacy)
+        {
+            return await _medicalIntakeRepository.SavePharmacy(pharmacy);
+        }
 
-        public async Task<List<MedicalNotificationDetail>> GetPrescriptionList(int policyId) => await _medicalIntakeRepository.GetPrescriptionList(policyId);
+        public async Task<List<MedicalNotificationDetail>> GetPrescriptionList(int policyId)
+        {
+            return await _medicalIntakeRepository.GetPrescriptionList(policyId);
+        }
 
-        public async Task<MedicalNotificationDetail> GetPrescriptionDetail(string intakeNumber) => await _medicalIntakeRepository.GetPrescriptionDetail(intakeNumber);
+        public async Task<MedicalNotificationDetail> GetPrescriptionDetail(string intakeNumber)
+        {
+            return await _medicalIntakeRepository.GetPrescriptionDetail(intakeNumber);
+        }
     }
 }

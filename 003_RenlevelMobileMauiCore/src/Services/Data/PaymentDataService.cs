@@ -21,9 +21,15 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             _paymentRepository = paymentRepository;
         }
 
-        public async Task<List<PaymentTokenModel>> GetPaymentMethods(int policyId, int memberId) => await _paymentRepository.GetPaymentTokens(policyId, memberId);
+        public async Task<List<PaymentTokenModel>> GetPaymentMethods(int policyId, int memberId)
+        {
+            return await _paymentRepository.GetPaymentTokens(policyId, memberId);
+        }
 
-        public async Task<Dictionary<string, string>> GetFDPaymentSession(PaymentRequest request) => await _paymentRepository.GetFDPaymentSession(request);
+        public async Task<Dictionary<string, string>> GetFDPaymentSession(PaymentRequest request)
+        {
+            return await _paymentRepository.GetFDPaymentSession(request);
+        }
 
         /// <summary>
         /// Moneris requests run synchronously in the repository, so they are moved off the caller's
@@ -36,13 +42,25 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             return await _paymentRepository.GetFirstDataCardPaymentToken(paymentInfo);
         }
 
-        public async Task<PaymentResponse> SubmitPayment(PaymentRequest paymentInfo) => await _paymentRepository.SubmitPayment(paymentInfo);
+        public async Task<PaymentResponse> SubmitPayment(PaymentRequest paymentInfo)
+        {
+            return await _paymentRepository.SubmitPayment(paymentInfo);
+        }
 
-        public async Task<object> ProcessPayment(PaymentRequest paymentInfo) => await _paymentRepository.ProcessPayment(paymentInfo);
+        public async Task<object> ProcessPayment(PaymentRequest paymentInfo)
+        {
+            return await _paymentRepository.ProcessPayment(paymentInfo);
+        }
 
-        public async Task<object> CheckTransactionStatus(string reference) => await _paymentRepository.CheckTransactionStatus(reference);
+        public async Task<object> CheckTransactionStatus(string reference)
+        {
+            return await _paymentRepository.CheckTransactionStatus(reference);
+        }
 
-        public async Task<PaymentResponse> SaveToken(PaymentRequest tokenInfo) => await _paymentRepository.SaveToken(tokenInfo);
+        public async Task<PaymentResponse> SaveToken(PaymentRequest tokenInfo)
+        {
+            return await _paymentRepository.SaveToken(tokenInfo);
+        }
 
         /// <summary>
         /// The country code is the "CountryCode" field of the BIN information.
@@ -53,14 +71,29 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             return binInfo?.GetValue("CountryCode", StringComparison.OrdinalIgnoreCase)?.ToString();
         }
 
-        public async Task<BZPixModel> GetPixQRCode(string reference, string cpf, decimal amount, string quotationId = null) => await _paymentRepository.GetPixQRCode(reference, cpf, amount, quotationId);
+        public async Task<BZPixModel> GetPixQRCode(string reference, string cpf, decimal amount, string quotationId = null)
+        {
+            return await _paymentRepository.GetPixQRCode(reference, cpf, amount, quotationId);
+        }
 
-        public async Task<BZPixStatusModel> GetPixStatus(string pixUUId) => await _paymentRepository.GetPixStatus(pixUUId);
+        public async Task<BZPixStatusModel> GetPixStatus(string pixUUId)
+        {
+            return await _paymentRepository.GetPixStatus(pixUUId);
+        }
 
-        public async Task<BZCountryResponse> GetBZCountries() => await _paymentRepository.GetBZCountries();
+        public async Task<BZCountryResponse> GetBZCountries()
+        {
+            return await _paymentRepository.GetBZCountries();
+        }
 
-        public async Task<BZStateResponse> GetBZStates() => await _paymentRepository.GetBZStates();
+        public async Task<BZStateResponse> GetBZStates()
+        {
+            return await _paymentRepository.GetBZStates();
+        }
 
-        public async Task<BZCreateUserModelResponse> CreateBZUser(BZCreateUserModelRequest user) => await _paymentRepository.CreateBZUser(user);
+        public async Task<BZCreateUserModelResponse> CreateBZUser(BZCreateUserModelRequest user)
+        {
+            return await _paymentRepository.CreateBZUser(user);
+        }
     }
 }

@@ -16,16 +16,34 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             _settingsRepository = settingsRepository;
         }
 
-        public async Task<List<Language>> GetLanguages() => await _settingsRepository.GetLanguages();
+        public async Task<List<Language>> GetLanguages()
+        {
+            return await _settingsRepository.GetLanguages();
+        }
 
-        public async Task<List<MobileContact>> GetContacts(int? issuerId = null) => await _settingsRepository.GetContacts(issuerId);
+        public async Task<List<MobileContact>> GetContacts(int? issuerId = null)
+        {
+            return await _settingsRepository.GetContacts(issuerId);
+        }
 
-        public async Task<List<Link>> GetLinks(int? policyId) => await _settingsRepository.GetLinks(policyId);
+        public async Task<List<Link>> GetLinks(int? policyId)
+        {
+            return await _settingsRepository.GetLinks(policyId);
+        }
 
-        public async Task<int> GetFileByImages(List<byte[]> images) => await _settingsRepository.GetFileByImages(images);
+        public async Task<int> GetFileByImages(List<byte[]> images)
+        {
+            return await _settingsRepository.GetFileByImages(images);
+        }
 
-        public async Task<bool> CleanTempFile() => await _settingsRepository.CleanTempFile();
+        public async Task<bool> CleanTempFile()
+        {
+            return await _settingsRepository.CleanTempFile();
+        }
 
-        public async Task<List<Currency>> GetCurrencies() => await _settingsRepository.GetCurrencies();
+        public async Task<List<Currency>> GetCurrencies()
+        {
+            return await _settingsRepository.GetCurrencies();
+        }
     }
 }
