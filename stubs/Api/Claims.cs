@@ -41,7 +41,8 @@ public static class Claims
             .SelectMany(m => d.Policy(r.Int("policyId")).Years.Where(y => y.AddYears(1) > m.StartDate).Select(y => new MemberEligibilityYear
             { MemberEligibilityId = m.MemberEligibilityId, StartDate = y, EndDate = y.AddYears(1).AddDays(-1), Name = $"{y:MM/dd/yyyy} - {y.AddYears(1).AddDays(-1):MM/dd/yyyy}" })).ToList() ?? new());
         app.Get("CountriesUrl", r => d.Countries);
-        app.Get("ClaimRules", r => new FastTrackRule { Id = r.Int("issuerId") * 100 + r.Int("lineOfBusiness"), Diagnosis = new(), TypeOfServices = new() });
+        app.Get("ClaimRules", r => Json.Clone<FastTrackRule>(d.ClaimRules.FirstOrDefault(x => (int)x.Issuer == r.Int("issuerId")
+            && x.LineOfBusiness == r.Int("lineOfBusiness") && x.CountryId == r.Int("countryId"))) ?? new FastTrackRule { Diagnosis = new(), TypeOfServices = new() });
         app.Post<int>("BankAccounts", (memberId, r) => d.Policies.Select(p => p.BankInfo.GetValueOrDefault(memberId)).Where(b => b?.BankAccountId > 0)
             .Select(b => new BankAccount { BankAccountId = b.BankAccountId, Beneficiary = b.Beneficiary, AccountNumber = b.AccountNumber }).ToList());
         app.Post<int>("DefaultPaymentMethod", (memberId, r) => d.Policies.Select(p => p.BankInfo.GetValueOrDefault(memberId)).FirstOrDefault(b => b != null)
@@ -128,17 +129,23 @@ public static class Claims
         app.Get("PrescriptionDetailsUrl", r => (object)d.Policies.SelectMany(p => p.Prescriptions).FirstOrDefault(x => x.IntakeNumber == r.Q("intakeNumber"))
             ?? Server.Fail(404, "Prescription not found."));
 
-        // Provider search
+        // Provider search: countries, provinces, cities and specialties are those of the network's providers.
+        IEnumerable<SeedProvider> InNetwork(HttpRequest r) => d.Providers.Where(p => p.NetworkIds.Contains(r.Int("networkId")));
+        bool Offers(ProviderResponse p, ProviderSpecialty s) => p.Specialties.Split(',', StringSplitOptions.TrimEntries).Contains(s.Name);
         app.Get("PolicyAddressUrl", r => d.Policy(r.Int("policyId"))?.Addresses ?? new());
         app.Get("NetworksUrl", r => d.Networks);
-        app.Get("CountriesByNetworkUrl", r => d.Countries.Where(c => d.Provinces.Any(p => p.CountryId == c.Id)).ToList());
-        app.Get("ProvincesUrl", r => d.Provinces.Where(p => p.CountryId == r.Int("countryId")).ToList());
-        app.Get("CitiesUrl", r => d.Cities.Where(c => c.CountryId == r.Int("countryId") && (r.Int("provinceId") == 0 || c.ProvinceId == r.Int("provinceId"))).ToList());
-        app.Get("SpecialtiesUrl", r => d.Specialties);
+        app.Get("CountriesByNetworkUrl", r => d.Countries.Where(c => InNetwork(r).Any(p => p.Country == c.Name)).ToList());
+        app.Get("ProvincesUrl", r => d.Provinces.Where(p => p.CountryId == r.Int("countryId") && InNetwork(r).Any(x => x.Province == p.Name)).ToList());
+        app.Get("CitiesUrl", r => d.Cities.Where(c => c.CountryId == r.Int("countryId") && (r.Int("provinceId") == 0 || c.ProvinceId == r.Int("provinceId"))
+            && InNetwork(r).Any(x => x.City == c.Name)).ToList());
+        app.Get("SpecialtiesUrl", r => d.Specialties.Where(s => InNetwork(r).Any(p => Offers(p, s))).ToList());
         app.Post<ProviderRequest>("ProvidersUrl", (q, r) => d.Providers
+            .Where(p => (q?.NetworkId ?? 0) == 0 || p.NetworkIds.Contains(q.NetworkId))
+            .Where(p => (q?.SpecialtyId ?? 0) == 0 || d.Specialties.Any(s => s.ProviderSpecialtyId == q.SpecialtyId && Offers(p, s)))
+            .Where(p => (q?.LanguageId ?? 0) == 0 || p.LanguageIds.Contains(q.LanguageId))
             .Where(p => string.IsNullOrEmpty(q?.Country) || p.Country == q.Country)
             .Where(p => string.IsNullOrEmpty(q?.City) || p.City == q.City)
-            .Skip((q?.Index ?? 0) * Math.Max(q?.Size ?? 0, 1)).Take(q?.Size > 0 ? q.Size : 20).ToList());
+            .Skip((q?.Index ?? 0) * Math.Max(q?.Size ?? 0, 1)).Take(q?.Size > 0 ? q.Size : 20).Select(Json.Clone<ProviderResponse>).ToList());
     }
 
     static ClaimResponse SaveSingle(Data d, Policy p, Claim c)

@@ -1,8 +1,9 @@
-// Stands in for the insurer's server: ID cards (front and back per member; the images are blank
-// placeholder PNGs of card size, white front and grey back).
-using System.IO.Compression;
+// Stands in for the insurer's server: ID cards (front and back per member, card-size PNGs drawn with
+// SkiaSharp in a system font: the member's name and id, policy number and issuer on the front, the
+// customer-service phone of the policy's issuer on the back).
 using Renlevel.Mobile.Model.Enums;
 using Renlevel.Mobile.Model.Model;
+using SkiaSharp;
 
 namespace Api.Stubs;
 
@@ -14,9 +15,12 @@ public static class IdCards
         var m = p?.Members.FirstOrDefault(x => x.MemberId != 0 && (r.Int("memberId") == 0 || x.MemberId == r.Int("memberId")));
         if (m == null) return Server.Fail(404, "Member not found.");
         var types = rx ? new[] { DocumentTypeEnum.FrontRxIDCard, DocumentTypeEnum.BackRxIDCard } : new[] { DocumentTypeEnum.FrontIdCard, DocumentTypeEnum.BackIdCard };
+        var phone = (d.Contacts.GetValueOrDefault(p.Detail.Issuer) ?? d.Contacts["Default"]).FirstOrDefault(c => c.ContactType == ContactTypeEnum.Phone1)?.Contact;
+        byte[] Face(int i) => i == 0 ? Png(255, p.Detail.Issuer + (rx ? " Rx" : ""), $"{m.FirstName} {m.LastName}", $"Member ID {m.MemberId}", $"Policy {p.Detail.PolicyNumber}")
+            : Png(220, "Customer service", phone);
         if (r.Q("idCardType") != null)
             return types.Contains((DocumentTypeEnum)r.Int("idCardType"))
-                ? Results.File(Png(r.Int("idCardType") % 2 == 0 ? 255 : 220), "image/png") : Server.Fail(404, "Card type not found.");
+                ? Results.File(Face(Array.IndexOf(types, (DocumentTypeEnum)r.Int("idCardType"))), "image/png") : Server.Fail(404, "Card type not found.");
         return new IdCardDetail
         {
             MemberId = m.MemberId,
@@ -24,42 +28,22 @@ public static class IdCards
             Images = new(types.Select((t, i) => new IdCardImage
             {
                 Id = new Guid(m.MemberId, 0, 0, BitConverter.GetBytes((long)t)),
-                ImageBytes = Png(i == 0 ? 255 : 220),
+                ImageBytes = Face(i),
                 Name = i == 0 ? "Front" : "Back",
                 CardType = t
             }))
         };
     }
 
-    // A plain grey-level PNG of 340x214 pixels.
-    public static byte[] Png(int grey)
+    // A grey-level PNG of 340x214 pixels with the lines written on it.
+    public static byte[] Png(int grey, params string[] lines)
     {
-        int w = 340, h = 214;
-        var raw = new byte[(w + 1) * h];
-        for (int y = 0; y < h; y++) Array.Fill(raw, (byte)grey, y * (w + 1) + 1, w);
-        var z = new MemoryStream();
-        using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw);
-        var o = new MemoryStream();
-        o.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-        Chunk(o, "IHDR", [.. Be(w), .. Be(h), 8, 0, 0, 0, 0]);
-        Chunk(o, "IDAT", z.ToArray());
-        Chunk(o, "IEND", []);
-        return o.ToArray();
-    }
-
-    static byte[] Be(int v) => [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v];
-
-    static void Chunk(Stream s, string type, byte[] data)
-    {
-        byte[] td = [.. System.Text.Encoding.ASCII.GetBytes(type), .. data];
-        uint c = 0xFFFFFFFF;
-        foreach (var b in td)
-        {
-            c ^= b;
-            for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-        }
-        s.Write(Be(data.Length));
-        s.Write(td);
-        s.Write(Be((int)~c));
+        using var bmp = new SKBitmap(340, 214);
+        using var c = new SKCanvas(bmp);
+        c.Clear(new SKColor((byte)grey, (byte)grey, (byte)grey));
+        using var font = new SKFont(SKTypeface.Default, 20);
+        using var ink = new SKPaint { Color = SKColors.Black, IsAntialias = true };
+        for (int i = 0; i < lines.Length; i++) c.DrawText(lines[i] ?? "", 20, 40 + i * 40, SKTextAlign.Left, font, ink);
+        return bmp.Encode(SKEncodedImageFormat.Png, 100).ToArray();
     }
 }

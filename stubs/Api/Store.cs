@@ -14,6 +14,21 @@ public class SeedUser : User
     public List<string> Permissions { get; set; } = new();
 }
 
+// A provider with the networks it belongs to and the languages it is served in (ids of Languages).
+public class SeedProvider : ProviderResponse
+{
+    public List<int> NetworkIds { get; set; } = new();
+    public List<int> LanguageIds { get; set; } = new();
+}
+
+// The fast-track claim rule of an issuer, line of business and country.
+public class SeedRule : FastTrackRule
+{
+    public Renlevel.Mobile.Model.Enums.IssuerEnum Issuer { get; set; }
+    public int LineOfBusiness { get; set; }
+    public int CountryId { get; set; }
+}
+
 public class Policy
 {
     public int PolicyId { get; set; }
@@ -137,7 +152,8 @@ public class Data
     public List<Province> Provinces { get; set; }
     public List<City> Cities { get; set; }
     public List<ProviderSpecialty> Specialties { get; set; }
-    public List<ProviderResponse> Providers { get; set; }
+    public List<SeedProvider> Providers { get; set; }
+    public List<SeedRule> ClaimRules { get; set; }
     public Dictionary<string, string> PaymentSession { get; set; }
     // state added while running
     public Dictionary<string, ClaimFileTemp> Files { get; set; } = new();
