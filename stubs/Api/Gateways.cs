@@ -203,6 +203,8 @@ public static class Gateways
         if (method == "card" && Card(number, expiry, null) is { } error) return Server.Fail(400, error);
         if (method is not ("card" or "bank_transfer" or "direct_debit" or "cancel")) return Server.Fail(400, "Unknown method.");
         s.Status = method == "cancel" ? "cancelled" : "completed";
+        // The brand as the app writes it (upper case), so an unchanged brand is not reported as a change.
+        var (brand, last4) = method == "card" ? (Cards.Brand(number).ToUpperInvariant(), number[^4..]) : (null, null);
         var fwRef = $"FW{d.NextId++}";
         s.Response = method == "cancel" ? new FWResponse { Status = "CancelledByUser", BDIReference = s.Reference } : new FWResponse
         {
@@ -214,12 +216,11 @@ public static class Gateways
                 BankTransferDueDate = method == "bank_transfer" ? DateTime.Today.AddDays(7) : default,
                 // The hosted page tokenizes every card it takes, so the app never tokenizes a Flywire card itself.
                 Token = method == "card" ? Tokenize(d, number, expiry, null, null) : null,
-                Last4Digits = method == "card" ? number[^4..] : null, CardType = method == "card" ? Cards.Brand(number) : null,
+                Last4Digits = last4, CardType = brand,
                 ExpirationMonth = method == "card" ? expiry[..2] : null, ExpirationYear = method == "card" ? "20" + expiry[2..] : null
             }
         };
         s.Flow.Requested = true;
-        var (brand, last4) = method == "card" ? (Cards.Brand(number), number[^4..]) : (null, null);
         s.Flow.Initiated.Add(Note(s, 1, "initiated", method, brand, last4));
         if (method == "cancel") s.Flow.Cancelled.Add(Note(s, 6, "cancelled", method, null, null, cancel: "CancelledByUser"));
         else if (method == "card" && r.Q("result") == "failed") s.Flow.Failed.Add(Note(s, 5, "failed", method, brand, last4, "card_declined", "The card was declined by the bank."));

@@ -10,10 +10,6 @@ namespace Api.Stubs;
 
 public static class Payments
 {
-    // The status the app counts as a confirmed payment, by its name in the model's enum.
-    static readonly TransactionStatusEnum Confirmed = new[] { "Confirmed", "Approved" }
-        .Select(n => Enum.TryParse<TransactionStatusEnum>(n, out var v) ? v : (TransactionStatusEnum?)null).First(v => v != null).Value;
-
     public static void Map(WebApplication app, Data d)
     {
         app.Get("PaymentTokens", r => d.Policy(r.Int("policyId"))?.Tokens ?? new());
@@ -26,6 +22,8 @@ public static class Payments
                 return Reject("Unknown payment token.");
             var parts = (q.AccountData ?? "").Split('|');
             var t = p.Tokens.FirstOrDefault(x => x.Token == q.TokenId);
+            // ModifyToken changes a saved card; it saves none.
+            if (t == null && q.ActionType == "ModifyToken") return Reject("No saved card with this token.");
             if (t == null) p.Tokens.Add(t = new PaymentTokenModel { Id = d.NextId++, Token = q.TokenId });
             d.IssuedTokens.TryGetValue(q.TokenId, out var card);
             t.PaymentMethodId = q.PaymentMethodId;
@@ -33,7 +31,7 @@ public static class Payments
             t.AccountInfo1 = card != null ? "****" + card.Last4 : q.AccountNumber;
             t.AccountInfo2 = $"{(string.IsNullOrEmpty(parts[0]) ? card?.Brand : parts[0])}/{(string.IsNullOrEmpty(q.Country) ? card?.Country : q.Country)}";
             t.AccountInfo3 = parts.ElementAtOrDefault(2) ?? card?.Expiry;
-            return new PaymentResponse { Status = HttpStatusCode.Created, TransactionStatus = Confirmed, Token = t.Token, TransactionTag = $"K{t.Id}" };
+            return new PaymentResponse { Status = HttpStatusCode.Created, TransactionStatus = TransactionStatusEnum.Approved, Token = t.Token, TransactionTag = $"K{t.Id}" };
         });
         // Flywire direct debit: the page's payment is processed here.
         app.Post<PaymentRequest>("ProcessPayment", (q, r) =>
@@ -95,7 +93,7 @@ public static class Payments
 
     static PaymentResponse Approved(PaymentRequest q, int paymentId, string tag) => new()
     {
-        Status = HttpStatusCode.Created, StatusDescription = "Approved", TransactionStatus = Confirmed,
+        Status = HttpStatusCode.Created, StatusDescription = "Approved", TransactionStatus = TransactionStatusEnum.Approved,
         TransactionMessage = "Approved", TransactionTag = tag, Token = q.TokenId, AuthorizationNumber = $"A{paymentId:D6}",
         AccountNumber = q.AccountNumber, AccountHolderName = (q.AccountData ?? "").Split('|').ElementAtOrDefault(1)
     };

@@ -1,6 +1,6 @@
 // Stands in for the insurer's REST server and the payment gateways the app calls, on 127.0.0.1.
-// Settings: --urls or ASPNETCORE_URLS (default http://127.0.0.1:5080); --seed FILE (default Seed.json
-// next to the program); --state FILE keeps the state in that file across runs (default: memory only);
+// Settings: --urls or ASPNETCORE_URLS (default http://127.0.0.1:5080); --seed FILE, a seed file for tries
+// (default Seed.json next to the program; the state is kept in memory only);
 // RENLEVEL_FD_API_KEY / RENLEVEL_FD_API_SECRET as UrlConstants reads them.
 // Endpoints are /api/{UrlConstants property name}, as UrlConstants builds them.
 using Api.Stubs;
@@ -13,10 +13,7 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
 var app = builder.Build();
 
-var state = builder.Configuration["state"];
-Server.D = state != null && System.IO.File.Exists(state) ? Data.Load(state)
-    : Data.Load(builder.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "Seed.json"));
-Server.StatePath = state;
+Server.D = Data.Load(builder.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "Seed.json"));
 Server.Config = builder.Configuration;
 var d = Server.D;
 

@@ -1,11 +1,10 @@
 // Stands in for the insurer's server: route registration, one lock over the state, error answers
-// ({"Message": ...} with an HTTP error status, which the app's RestService shows) and the optional save.
+// ({"Message": ...} with an HTTP error status, which the app's RestService shows).
 namespace Api.Stubs;
 
 public static class Server
 {
     public static Data D;
-    public static string StatePath;
     public static IConfiguration Config;
 
     public static void Get(this WebApplication app, string name, Func<HttpRequest, object> f) =>
@@ -23,11 +22,7 @@ public static class Server
     public static IResult Run(Func<object> f)
     {
         lock (D)
-        {
-            var o = f();
-            D.Save(StatePath);
-            return Json.Out(o);
-        }
+            return Json.Out(f());
     }
 
     public static IResult Fail(int status, string message) =>

@@ -1,5 +1,5 @@
 // Stands in for the insurer's server: its data (loaded from Seed.json) and the state it keeps while
-// it runs (payments, claims, tokens, PIX charges, Flywire sessions), optionally saved to a file.
+// it runs (payments, claims, tokens, PIX charges, Flywire sessions).
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Renlevel.Mobile.Model.Model;
@@ -132,7 +132,6 @@ public class FwSession
 
 public class Data
 {
-    public DateTime Today { get; set; }
     public int NextId { get; set; } = 9000;
     public List<SeedUser> Users { get; set; }
     public List<Policy> Policies { get; set; }
@@ -180,12 +179,5 @@ public class Data
         foreach (var v in root.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.Date).ToList())
             v.Value = ((DateTime)v.Value).AddMonths(months);
         return root.ToObject<Data>(JsonSerializer.Create(Json.Settings));
-    }
-
-    public void Save(string path)
-    {
-        if (string.IsNullOrEmpty(path)) return;
-        Today = DateTime.Today;
-        System.IO.File.WriteAllText(path, JsonConvert.SerializeObject(this, Json.Settings));
     }
 }

@@ -241,27 +241,38 @@ internal static class Essentials
 
         public bool IsCaptureSupported => true;
 
-        private async Task<List<FileResult>> Files(string what, bool many)
+        // A picker shows only files of the requested types (by extension, as the phone's media store knows them).
+        private static readonly Dictionary<string, string> Mime = new() { [".png"] = "image/png", [".jpg"] = "image/jpeg", [".jpeg"] = "image/jpeg", [".pdf"] = "application/pdf", [".mp4"] = "video/mp4" };
+
+        private async Task<List<FileResult>> Files(string what, bool many, IEnumerable<string> types)
         {
-            var answer = await phone.Ask($"{what}: answer with the path of {(many ? "one or more image files" : "an image file")} (empty cancels)", null);
-            return answer.Split(' ', StringSplitOptions.RemoveEmptyEntries).Take(many ? int.MaxValue : 1)
-                .Select(p => new FileResult(Path.GetFullPath(p))).ToList();
+            var kinds = types == null ? "any type" : string.Join(", ", types);
+            while (true)
+            {
+                var answer = await phone.Ask($"{what}: answer with the path of {(many ? "one or more files" : "a file")} of {kinds} (empty cancels)", null);
+                var files = answer.Split(' ', StringSplitOptions.RemoveEmptyEntries).Take(many ? int.MaxValue : 1)
+                    .Select(p => new FileResult(Path.GetFullPath(p))).ToList();
+                var other = files.FirstOrDefault(f => types != null && !types.Any(t => Mime.TryGetValue(Path.GetExtension(f.FullPath).ToLowerInvariant(), out var m)
+                    && (m == t || t.EndsWith("/*") && m.StartsWith(t[..^1]))));
+                if (other == null) return files;
+                phone.Print($"phone: the {what} shows only files of {kinds}; {other.FileName} is not one");
+            }
         }
 
-        public async Task<FileResult> PickAsync(PickOptions options) => (await Files("file picker", false)).FirstOrDefault();
+        public async Task<FileResult> PickAsync(PickOptions options) => (await Files("file picker", false, options?.FileTypes?.Value)).FirstOrDefault();
 
-        public async Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options) => await Files("file picker", true);
+        public async Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options) => await Files("file picker", true, options?.FileTypes?.Value);
 
-        public async Task<FileResult> PickPhotoAsync(MediaPickerOptions options) => (await Files("photo gallery", false)).FirstOrDefault();
+        public async Task<FileResult> PickPhotoAsync(MediaPickerOptions options) => (await Files("photo gallery", false, ["image/*"])).FirstOrDefault();
 
-        public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options) => Files("photo gallery", true);
+        public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options) => Files("photo gallery", true, ["image/*"]);
 
-        public async Task<FileResult> CapturePhotoAsync(MediaPickerOptions options) => (await Files("camera (the photo taken)", false)).FirstOrDefault();
+        public async Task<FileResult> CapturePhotoAsync(MediaPickerOptions options) => (await Files("camera (the photo taken)", false, ["image/*"])).FirstOrDefault();
 
-        public async Task<FileResult> PickVideoAsync(MediaPickerOptions options) => (await Files("video gallery", false)).FirstOrDefault();
+        public async Task<FileResult> PickVideoAsync(MediaPickerOptions options) => (await Files("video gallery", false, ["video/*"])).FirstOrDefault();
 
-        public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options) => Files("video gallery", true);
+        public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options) => Files("video gallery", true, ["video/*"]);
 
-        public async Task<FileResult> CaptureVideoAsync(MediaPickerOptions options) => (await Files("camera (the video taken)", false)).FirstOrDefault();
+        public async Task<FileResult> CaptureVideoAsync(MediaPickerOptions options) => (await Files("camera (the video taken)", false, ["video/*"])).FirstOrDefault();
     }
 }
