@@ -252,8 +252,8 @@ internal static class Essentials
                 var answer = await phone.Ask($"{what}: answer with the path of {(many ? "one or more files" : "a file")} of {kinds} (empty cancels)", null);
                 var files = answer.Split(' ', StringSplitOptions.RemoveEmptyEntries).Take(many ? int.MaxValue : 1)
                     .Select(p => new FileResult(Path.GetFullPath(p))).ToList();
-                var other = files.FirstOrDefault(f => types != null && !types.Any(t => Mime.TryGetValue(Path.GetExtension(f.FullPath).ToLowerInvariant(), out var m)
-                    && (m == t || t.EndsWith("/*") && m.StartsWith(t[..^1]))));
+                var other = files.FirstOrDefault(f => types != null && !(Mime.TryGetValue(Path.GetExtension(f.FullPath).ToLowerInvariant(), out var m)
+                    && types.Any(t => m == t || t.EndsWith("/*") && m.StartsWith(t[..^1]))));
                 if (other == null) return files;
                 phone.Print($"phone: the {what} shows only files of {kinds}; {other.FileName} is not one");
             }
@@ -263,16 +263,16 @@ internal static class Essentials
 
         public async Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options) => await Files("file picker", true, options?.FileTypes?.Value);
 
-        public async Task<FileResult> PickPhotoAsync(MediaPickerOptions options) => (await Files("photo gallery", false, ["image/*"])).FirstOrDefault();
+        public async Task<FileResult> PickPhotoAsync(MediaPickerOptions options) => (await Files("photo gallery", false, FilePickerFileType.Images.Value)).FirstOrDefault();
 
-        public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options) => Files("photo gallery", true, ["image/*"]);
+        public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions options) => Files("photo gallery", true, FilePickerFileType.Images.Value);
 
-        public async Task<FileResult> CapturePhotoAsync(MediaPickerOptions options) => (await Files("camera (the photo taken)", false, ["image/*"])).FirstOrDefault();
+        public async Task<FileResult> CapturePhotoAsync(MediaPickerOptions options) => (await Files("camera (the photo taken)", false, FilePickerFileType.Images.Value)).FirstOrDefault();
 
-        public async Task<FileResult> PickVideoAsync(MediaPickerOptions options) => (await Files("video gallery", false, ["video/*"])).FirstOrDefault();
+        public async Task<FileResult> PickVideoAsync(MediaPickerOptions options) => (await Files("video gallery", false, FilePickerFileType.Videos.Value)).FirstOrDefault();
 
-        public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options) => Files("video gallery", true, ["video/*"]);
+        public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions options) => Files("video gallery", true, FilePickerFileType.Videos.Value);
 
-        public async Task<FileResult> CaptureVideoAsync(MediaPickerOptions options) => (await Files("camera (the video taken)", false, ["video/*"])).FirstOrDefault();
+        public async Task<FileResult> CaptureVideoAsync(MediaPickerOptions options) => (await Files("camera (the video taken)", false, FilePickerFileType.Videos.Value)).FirstOrDefault();
     }
 }
