@@ -15,8 +15,7 @@ public partial class App : Microsoft.Maui.Controls.Application
 {
     #region Properties    
     /// <summary>
-    /// Set once in the constructor from the built MAUI app; OnStart reads it, so it stays null
-    /// there if building the container threw.
+    /// Set once in the constructor from the built MAUI app; OnStart reads it.
     /// </summary>
     public static IServiceProvider Services { get; private set; }
     #endregion
@@ -56,7 +55,9 @@ public partial class App : Microsoft.Maui.Controls.Application
         }
         catch (Exception ex)
         {
-            var msg = ex.Message;
+            // Without its services or login page the app cannot start, so the error is passed on.
+            Console.WriteLine(ex.Message);
+            throw;
         }
     }
 

@@ -95,6 +95,8 @@ public static class SecurityHelper
                     SetPermission(scrollview.Content);
                 }
             }
+            if (layoutItem is ContentView contentView && contentView.Content != null)
+                SetPermission(contentView.Content);
             return;
         }
 

@@ -216,6 +216,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
 
         public virtual void IsBusyChanged()
         {
+            HandleContactCommand.ChangeCanExecute();
         }
 
         public event PropertyChangedEventHandler? PropertyChanged;

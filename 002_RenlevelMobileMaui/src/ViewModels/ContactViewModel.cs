@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;
 using System.Diagnostics;
+using Renlevel.Mobile.Localization;
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.MauiCore.Services;
@@ -88,8 +89,7 @@ public class ContactViewModel : BaseViewModel
     }
 
     /// <summary>
-    /// async void: the caller cannot await this method, and an exception rethrown here cannot be
-    /// caught by the caller.
+    /// async void: the caller cannot await this method, so a failure is shown here as an alert.
     /// </summary>
     public async void HandleLink(object contact)
     {
@@ -122,9 +122,9 @@ public class ContactViewModel : BaseViewModel
         }
         catch (Exception e)
         {
-            // IsBusy is not reset on this path, so a failure can leave the busy state on.
             Debug.WriteLine(e.GetInnerMostException().Message);
-            throw;
+            IsBusy = false;
+            await DialogService.ShowAlertAsync(e.GetInnerMostException().Message, Strings.Message, Strings.Ok);
         }
 
     }

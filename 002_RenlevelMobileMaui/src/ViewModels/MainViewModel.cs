@@ -102,7 +102,7 @@ public class MainViewModel : BaseViewModel
         }
     }
     /// <summary>
-    /// Currently pushes the same IdCardView page as the ID card command.
+    /// Pushes the settings page the same way the ID card command pushes its page.
     /// </summary>
     public async void GoToSettingsCommandClicked()
     {
@@ -112,7 +112,7 @@ public class MainViewModel : BaseViewModel
             {
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    await Navigation.PushAsync(new NavigationPage(new IdCardView()));
+                    await Navigation.PushAsync(new NavigationPage(new SettingsView()));
                 });
             }
             catch (Exception ex)

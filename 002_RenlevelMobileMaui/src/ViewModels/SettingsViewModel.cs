@@ -36,13 +36,14 @@ namespace Renlevel.Mobile.Maui.ViewModels {
 
         /// <summary>
         /// Lazily picks the language matching the stored application language code; when none
-        /// matches, an empty Language is used so callers never get null.
+        /// matches (or the list is not loaded yet), an empty Language is returned, not kept, so
+        /// callers never get null and a later read finds the loaded language.
         /// </summary>
         public Language SelectedLanguage {
             get {
                 if (_selectedLanguage == null)
-                    _selectedLanguage = Languages.FirstOrDefault(x => x.Code == AccountInfoService.ApplicationLanguageCode) ?? new Language();
-                return _selectedLanguage;
+                    _selectedLanguage = Languages.FirstOrDefault(x => x.Code == AccountInfoService.ApplicationLanguageCode);
+                return _selectedLanguage ?? new Language();
             }
             set {
                 _selectedLanguage = value;

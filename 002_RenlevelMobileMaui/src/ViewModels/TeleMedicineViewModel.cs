@@ -59,9 +59,16 @@ namespace Renlevel.Mobile.Maui.ViewModels
         public async Task GetTeleMedicineUrl(MemberDetail member) 
         {
             LoadingUrl = true; 
-            // No try/finally here: if this call throws, LoadingUrl stays true.
-            var teleMedicineResult = await _policyDataService.GetTelemedicineURL(member.MemberId, AccountInfoService.CountryId);
-            LoadingUrl = false;
+            // LoadingUrl is cleared also when this call throws; the error goes on to the caller.
+            TeleMedicineResult teleMedicineResult;
+            try
+            {
+                teleMedicineResult = await _policyDataService.GetTelemedicineURL(member.MemberId, AccountInfoService.CountryId);
+            }
+            finally
+            {
+                LoadingUrl = false;
+            }
             // Response -1 means a service problem, 0 carries a URL to open, and 1 asks the user to
             // update their national identification; any other value does nothing.
             switch (teleMedicineResult.Response)

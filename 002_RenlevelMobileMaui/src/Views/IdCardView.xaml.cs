@@ -84,9 +84,11 @@ public partial class IdCardView : ContentPage
         // Throws if no card holds the shown image id.
         var idCardDetail = _viewModel.IdCards.First(x => x.Images.Any(i => i.Id == currentImageId));
 
-        // Throws for a card with only one image. With more than two images, this always picks the
-        // first one that differs, not the next in order.
-        var nextImage = idCardDetail.Images.First(x => x.Id != currentImageId);
+        // A card with only one image has no other side, so the tap does nothing. With more than two
+        // images, this always picks the first one that differs, not the next in order.
+        var nextImage = idCardDetail.Images.FirstOrDefault(x => x.Id != currentImageId);
+        if (nextImage == null)
+            return;
         
         // The id changes before the fade, so Share or Expand tapped during the animation already
         // uses the new side.

@@ -57,7 +57,7 @@ public partial class PatientRespView : ContentPage
         catch (Exception ex)
         {
             var innerEx = ex.GetInnerMostException().Message;
-            throw;
+            await DisplayAlert("Error", ex.Message, "OK");
         }
         finally
         {
@@ -86,6 +86,7 @@ public partial class PatientRespView : ContentPage
         catch (Exception ex)
         {
             var innerEx = ex.GetInnerMostException().Message;
+            await DisplayAlert("Error", ex.Message, "OK");
         }
 
         PolicyYearsPicker.IsEnabled = true;

@@ -62,8 +62,8 @@ public partial class PolicyView : ContentPage
         catch (Exception e)
         {
             Console.WriteLine(e.GetInnerMostException().Message);
-            // OnAppearing is async void, so this rethrow cannot be awaited by any caller.
-            throw;
+            // OnAppearing is async void, so the error is shown here instead of rethrown.
+            await DisplayAlert("Error", e.Message, "OK");
         }
     }
 }

@@ -30,7 +30,14 @@ public partial class TeleMedicine1View : ContentPage
     {
         base.OnAppearing();
 
-        await _viewModel.LoadMembers();
+        try
+        {
+            await _viewModel.LoadMembers();
+        }
+        catch (Exception ex)
+        {
+            await DisplayAlert("Error", ex.Message, "OK");
+        }
     }
 
     private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -62,7 +69,7 @@ public partial class TeleMedicine1View : ContentPage
         catch (Exception ex)
         {
             var _ = ex.GetInnerMostException().Message;
-            throw;
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 }

@@ -31,7 +31,14 @@ public partial class TeleMedicineView : ContentPage
     {
         base.OnAppearing();
 
-        await _viewModel.LoadMembers();
+        try
+        {
+            await _viewModel.LoadMembers();
+        }
+        catch (Exception ex)
+        {
+            await DisplayAlert("Error", ex.Message, "OK");
+        }
     }
 
     private async void MembersLv_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -44,7 +51,14 @@ public partial class TeleMedicineView : ContentPage
         if (member == null)
             return;
 
-        await _viewModel.GetTeleMedicineUrl(member);
+        try
+        {
+            await _viewModel.GetTeleMedicineUrl(member);
+        }
+        catch (Exception ex)
+        {
+            await DisplayAlert("Error", ex.Message, "OK");
+        }
     }
 
     private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -75,7 +89,7 @@ public partial class TeleMedicineView : ContentPage
         catch (Exception ex)
         {
             var _ = ex.GetInnerMostException().Message;
-            throw;
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 }

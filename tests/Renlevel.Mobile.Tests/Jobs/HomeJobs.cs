@@ -43,4 +43,14 @@ public class HomeJobs(AppFixture app)
             app.Run("back");
         }
     }
+
+    [Fact]
+    public void J07_HomeSettingsCommandOpensTheSettings()
+    {
+        app.Login("member", "Member#2024");
+        var home = (Renlevel.Mobile.Maui.ViewModels.MainViewModel)app.OnUi(() => app.Page.BindingContext);
+        app.OnUi(() => { home.GoToSettingsCommand.Execute(null); return 0; });
+        app.Run("show");
+        Assert.Equal("SettingsView", app.Page.GetType().Name);
+    }
 }

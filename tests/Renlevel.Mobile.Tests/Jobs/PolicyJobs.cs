@@ -1,4 +1,6 @@
+using Microsoft.Extensions.DependencyInjection;
 using Renlevel.Mobile.Localization;
+using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Xunit;
 
 namespace Renlevel.Mobile.Tests.Jobs;
@@ -22,6 +24,28 @@ public class PolicyJobs(AppFixture app)
     }
 
     [Fact]
+    public void J08_FlippingACardWithOnlyOneImageKeepsItShown()
+    {
+        app.Login("member", "Member#2024");
+        app.Open(Strings.IdCard);
+        var card = app.OnUi(() => ((Renlevel.Mobile.Maui.ViewModels.IdCardViewModel)app.Page.BindingContext).IdCards.Last());
+        var back = card.Images[1];
+        app.OnUi(() => card.Images.Remove(back));
+        try
+        {
+            var flip = System.Text.RegularExpressions.Regex.Matches(app.Screen, @"(\d+)\. Flip card").Last();
+            var screen = app.Run($"tap {int.Parse(flip.Groups[1].Value) - 1}");
+            Assert.DoesNotContain("app crashed", app.Said);
+            Assert.Equal("IdCardView", app.Page.GetType().Name);
+            Assert.Contains("[list: 3 items]", screen);
+        }
+        finally
+        {
+            app.OnUi(() => { card.Images.Add(back); return 0; });
+        }
+    }
+
+    [Fact]
     public void J09_ShareAnIdCardImage()
     {
         app.Login("member", "Member#2024");
@@ -41,6 +65,25 @@ public class PolicyJobs(AppFixture app)
         Assert.Contains("Quarterly", screen);
         Assert.Contains("[list: 2 items]", screen);
         Assert.Contains("$2,342.12", screen);
+    }
+
+    [Fact]
+    public void J10_PolicyThatFailsToLoadShowsTheError()
+    {
+        app.Login("member", "Member#2024");
+        var account = Renlevel.Mobile.Maui.App.Services.GetRequiredService<IAccountInfoService>();
+        var policyId = account.PolicyId;
+        account.PolicyId = 999999;
+        try
+        {
+            app.Open(Strings.PolicyInformation);
+            Assert.Contains("Policy not found.", app.Question);
+            Assert.DoesNotContain("app crashed", app.Said);
+        }
+        finally
+        {
+            account.PolicyId = policyId;
+        }
     }
 
     [Fact]

@@ -121,7 +121,7 @@ public sealed class PermissionRules : IDisposable
     }
 
     [Fact]
-    public void Buttons_without_their_permission_are_hidden_in_nested_layouts()
+    public void Buttons_without_their_permission_are_hidden_in_nested_layouts_and_content_views()
     {
         var visible = _app.OnUi(() =>
         {
@@ -131,14 +131,15 @@ public sealed class PermissionRules : IDisposable
                 BindableProperties.SetPermission(button, permission);
                 return button;
             }
-            var buttons = new[] { Needs("Premium"), Needs("Pay.ACH"), Needs("Pay.ACH") };
+            var buttons = new[] { Needs("Premium"), Needs("Pay.ACH"), Needs("Pay.ACH"), Needs("Pay.ACH") };
             SecurityHelper.SetPermission(new Grid
             {
                 buttons[0], buttons[1],
-                new ScrollView { Content = new StackLayout { buttons[2] } }
+                new ScrollView { Content = new StackLayout { buttons[2] } },
+                new ContentView { Content = new StackLayout { buttons[3] } }
             });
             return buttons.Select(b => b.IsVisible).ToArray();
         });
-        Assert.Equal([true, false, false], visible);
+        Assert.Equal([true, false, false, false], visible);
     }
 }

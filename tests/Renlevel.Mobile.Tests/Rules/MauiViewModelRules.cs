@@ -301,3 +301,43 @@ public class ClaimFileLimitRules(AppFixture app)
         Assert.Null(app.Question);
     }
 }
+
+/// <summary>Contact, telemedicine and settings view models from the app's container, with the server's answer and the alerts faked.</summary>
+[Collection("app")]
+public class ServiceAnswerRules(AppFixture app)
+{
+    private readonly List<string> _alerts = new();
+    private static readonly HttpRequestException Down = new("Server unavailable");
+
+    private IDialogService Dialog => Fake<IDialogService>.Of((m, a) => { lock (_alerts) _alerts.Add((string)a[0]); return null; });
+
+    [Fact]
+    public void Failed_link_fetch_for_whatsapp_shows_the_error_and_ends_busy()
+    {
+        var vm = ActivatorUtilities.CreateInstance<ContactViewModel>(TheApp.Services, Dialog,
+            Fake<ISettingsDataService>.Of((m, a) => Task.FromException<List<Link>>(Down)));
+        app.OnUi(() => { vm.HandleLink("1 305 555 0188"); return 0; });
+        app.Run("show");
+        Assert.Equal(["Server unavailable"], _alerts);
+        Assert.False(vm.IsBusy);
+    }
+
+    [Fact]
+    public async Task Failed_telemedicine_request_ends_loading()
+    {
+        var vm = ActivatorUtilities.CreateInstance<TeleMedicineViewModel>(TheApp.Services, Dialog,
+            Fake<IPolicyDataService>.Of((m, a) => Task.FromException<TeleMedicineResult>(Down)));
+        await Assert.ThrowsAsync<HttpRequestException>(() => vm.GetTeleMedicineUrl(new MemberDetail { MemberId = 1001 }));
+        Assert.False(vm.LoadingUrl);
+    }
+
+    [Fact]
+    public async Task Language_read_before_the_list_loads_is_found_after_it()
+    {
+        var vm = ActivatorUtilities.CreateInstance<SettingsViewModel>(TheApp.Services, Dialog,
+            Fake<ISettingsDataService>.Of((m, a) => new List<Language> { new() { Id = 1, Code = "en" }, new() { Id = 2, Code = "es" }, new() { Id = 3, Code = "pt" } }));
+        Assert.Null(vm.SelectedLanguage.Code);
+        await vm.GetLanguages();
+        Assert.Equal(TheApp.Services.GetRequiredService<IAccountInfoService>().ApplicationLanguageCode, vm.SelectedLanguage.Code);
+    }
+}
