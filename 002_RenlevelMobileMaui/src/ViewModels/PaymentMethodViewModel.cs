@@ -521,7 +521,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
             }
             catch (Exception)
             {
-                // Rethrows without resetting IsBusy, so a failure here leaves the busy state set.
+                IsBusy = false;
                 throw;
             }
         }

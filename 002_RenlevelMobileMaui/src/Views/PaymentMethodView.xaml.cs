@@ -67,20 +67,21 @@ namespace Renlevel.Mobile.Maui.Views
                 }
 
                 RbgPaymentMethod.ItemsSource = _viewModel.PaymentMethods;
+                RbgPaymentMethod.ItemSelected -= OnPaymentMethodSelected;
                 RbgPaymentMethod.ItemSelected += OnPaymentMethodSelected;
                 // The ListView is sized to its rows so the outer ScrollView can scroll it. For
                 // example, 3 methods at RowHeight 50 give 150.
                 RbgPaymentMethod.HeightRequest = _viewModel.PaymentMethods.Count * RbgPaymentMethod.RowHeight;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 
         private async void OnNextClick(object sender, EventArgs e)
         {
-            if (_viewModel.Validate())
+            if (_viewModel.Validate() && _viewModel.SelectedPaymentMethod != null)
             {
                 // A Value of 0 goes to the platform payment summary. A negative Value needs card
                 // or account details first. A positive Value goes straight to the summary.
@@ -90,7 +91,15 @@ namespace Renlevel.Mobile.Maui.Views
                 }
                 else if ((int)_viewModel.SelectedPaymentMethod.Value < 0)
                 {
-                    await _viewModel.LoadPolicyContactInfo();
+                    try
+                    {
+                        await _viewModel.LoadPolicyContactInfo();
+                    }
+                    catch (Exception ex)
+                    {
+                        await DisplayAlert("Error", ex.Message, "OK");
+                        return;
+                    }
 
                     var viewType = typeof(PaymentInfoView);
                     // For the Columbia issuer, the one the view model offers Pix to, the choice of

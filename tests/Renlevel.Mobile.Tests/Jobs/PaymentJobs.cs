@@ -53,6 +53,34 @@ public class PaymentJobs(AppFixture app)
         Assert.False(((PaymentMethodViewModel)app.Page.BindingContext).AmountIsValid);
     }
 
+    /// <summary>Runs <paramref name="step"/> while the server cannot be reached.</summary>
+    private string Offline(Func<string> step)
+    {
+        var (url, dev) = (Environment.GetEnvironmentVariable("RENLEVEL_API_URL"), Environment.GetEnvironmentVariable("RENLEVEL_API_DEV_URL"));
+        Environment.SetEnvironmentVariable("RENLEVEL_API_URL", "http://127.0.0.1:9/");
+        Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", "http://127.0.0.1:9/");
+        try { return step(); }
+        finally { Environment.SetEnvironmentVariable("RENLEVEL_API_URL", url); Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", dev); }
+    }
+
+    /// <summary>A failed load of the methods or of the contact data is shown, and the member stays on the page.</summary>
+    [Fact]
+    public void J16_AServerFailureWhileChoosingTheMethodIsShown()
+    {
+        app.Login("member", "Member#2024");
+        Offline(() => app.Tap(Strings.MakePayment));
+        Assert.NotNull(app.Question);
+        app.Answer("OK");
+        Continue(); // no method to pay with
+        app.Run("back");
+        app.Tap(Strings.MakePayment);
+        app.Tap(Strings.DifferentMethod);
+        Offline(Continue);
+        Assert.NotNull(app.Question);
+        Assert.DoesNotContain("app crashed", app.Said);
+        Assert.Equal("PaymentMethodView", app.Page.GetType().Name);
+    }
+
     [Fact]
     public void J17_PayWithASavedCardAndSeeTheBalanceRefreshed()
     {
