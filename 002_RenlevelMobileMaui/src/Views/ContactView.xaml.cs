@@ -48,7 +48,14 @@ public partial class ContactView
         base.OnAppearing();
 
         // Runs on every appearance, so the contacts reload each time the page is shown.
-        await _viewModel.LoadContacts();
+        try
+        {
+            await _viewModel.LoadContacts();
+        }
+        catch (Exception ex)
+        {
+            await DisplayAlert("Error", ex.Message, "OK");
+        }
     }
 
     /// <summary>
