@@ -140,7 +140,7 @@ public class MediaFileManageViewModel : BaseViewModel
         catch (Exception ex)
         {
             Console.WriteLine(ex.GetInnerMostException().Message);
-            throw;
+            await DialogService.ShowAlertAsync("GetMediaFiles. " + Strings.ServiceProblem, Strings.Message, Strings.Ok);
         }
     }
 
@@ -204,7 +204,7 @@ public class MediaFileManageViewModel : BaseViewModel
         catch (Exception ex)
         {
             Console.WriteLine(ex.GetInnerMostException().Message);
-            throw;
+            await DialogService.ShowAlertAsync("GetMediaFilesMultiple. " + Strings.ServiceProblem, Strings.Message, Strings.Ok);
         }
     }
 
@@ -338,9 +338,7 @@ public class MediaFileManageViewModel : BaseViewModel
             int fileTempId = await GetFileByImages(images);
             if (fileTempId > 0)
             {
-                // The launch is not awaited, so a failure to open the browser is not caught by
-                // this handler.
-                Launcher.OpenAsync(new Uri($"{_urlConstants.ClaimPreviewDocument}?tempId={fileTempId}"));
+                await Launcher.OpenAsync(new Uri($"{_urlConstants.ClaimPreviewDocument}?tempId={fileTempId}"));
             }
             else
             {                
@@ -350,7 +348,7 @@ public class MediaFileManageViewModel : BaseViewModel
         catch (Exception ex)
         {
             Console.WriteLine(ex.GetInnerMostException().Message);
-            throw;
+            await DialogService.ShowAlertAsync(Strings.ServiceProblem, Strings.Message, Strings.Ok);
         }
     }
 

@@ -76,7 +76,7 @@ namespace Renlevel.Mobile.Maui.Views
             catch (Exception ex)
             {
                 await DisplayAlert("Error", ex.Message, "OK");
-                throw;
+                _viewModel.IsBusy = false;
             }
         }
 
@@ -113,7 +113,6 @@ namespace Renlevel.Mobile.Maui.Views
             catch (Exception ex)
             {
                 await DisplayAlert("Error", ex.Message, "OK");
-                throw;
             }
         }
 
@@ -268,7 +267,7 @@ namespace Renlevel.Mobile.Maui.Views
             catch (Exception ex)
             {
                 await DisplayAlert("Error", ex.Message, "OK");
-                throw;
+                _viewModel.IsBusy = false;
             }
         }
 

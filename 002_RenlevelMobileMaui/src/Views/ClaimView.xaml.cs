@@ -36,7 +36,7 @@ public partial class ClaimView : ContentPage
         base.OnAppearing();
         try
         {
-            // IsBusy drives the overlay spinner; an exception before reset leaves it shown.
+            // IsBusy drives the overlay spinner; an exception clears it in the catch.
             _viewModel.IsBusy = true;
             // Members are loaded only on first appearance; later returns reuse the list and
             // restore the previous selection.
@@ -48,7 +48,8 @@ public partial class ClaimView : ContentPage
         catch (Exception ex)
         {
             Console.WriteLine(ex.Message);
-            throw;
+            _viewModel.IsBusy = false;
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 
