@@ -164,17 +164,17 @@ namespace Renlevel.Mobile.Maui.ViewModels
 
             if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.PIX && fWPaymentResponse != null)
             {
-                // The keys are added with Add, so if this runs twice on the same ExtraInfo the
-                // duplicate key throws.
-                _paymentInfoService.PaymentMethod.ExtraInfo.Add("BankTransferDueDate", fWPaymentResponse?.BankTransferDueDate.ToString("dd/MM/yyyy"));
+                // The keys are set through the indexer, so running this again on the same ExtraInfo
+                // replaces the earlier values.
+                _paymentInfoService.PaymentMethod.ExtraInfo["BankTransferDueDate"] = fWPaymentResponse?.BankTransferDueDate.ToString("dd/MM/yyyy");
             }
             else if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard)
             {
                 // Payer amount fields are stored only when a payer currency came back.
                 if (!string.IsNullOrEmpty(fWPaymentResponse?.PayerAmountCurrency))
                 {
-                    _paymentInfoService.PaymentMethod.ExtraInfo.Add("PayerAmount", fWPaymentResponse?.PayerAmount.ToString());
-                    _paymentInfoService.PaymentMethod.ExtraInfo.Add("PayerAmountCurrency", fWPaymentResponse?.PayerAmountCurrency);
+                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmount"] = fWPaymentResponse?.PayerAmount.ToString();
+                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmountCurrency"] = fWPaymentResponse?.PayerAmountCurrency;
                 }
             }
 

@@ -423,9 +423,14 @@ namespace Renlevel.Mobile.Maui.ViewModels
         {
             IsBusy = true;
 
-            // The cast gives null if the service returns another type. IsBusy stays set if the
-            // call throws.
-            var response = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, CPFIdentification, _paymentInfoService.Amount, _quotationId) as BZPixModel;
+            // The cast gives null if the service returns another type, and a failed request gives
+            // null too, which the page shows as no service available.
+            BZPixModel response = null;
+            try
+            {
+                response = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, CPFIdentification, _paymentInfoService.Amount, _quotationId) as BZPixModel;
+            }
+            catch (Exception) { }
 
             IsBusy = false;
 

@@ -147,8 +147,13 @@ public class PaymentInfoPixViewModel :  BaseViewModel
         // A typed ID wins over the picked one; when nothing is typed this relies on Validate
         // having ensured a picker entry exists.
         string CPF = string.IsNullOrEmpty(_selectedOtherIdentification) ? _selectedIdentificationPicker.Identification : _selectedOtherIdentification;
-        // IsBusy is not reset if this call throws, so the busy state would stay on.
-        var pixModel = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, CPF, _paymentInfoService.Amount, null);
+        // A failed request gives null, which the page shows as no service available.
+        BZPixModel pixModel = null;
+        try
+        {
+            pixModel = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, CPF, _paymentInfoService.Amount, null);
+        }
+        catch (Exception) { }
         IsBusy = false;
         return pixModel; 
     }

@@ -720,8 +720,8 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 TransactionMessage = Strings.CheckTransactionTimeout,
             };
 
-            // checkTransactionCount is a field, so the 20-attempt budget is shared by every call on
-            // this instance (one per summary page).
+            // Each call starts a fresh 20-attempt budget.
+            checkTransactionCount = 0;
             while (checkTransactionCount < 20)
             {
                 checkTransactionCount++;

@@ -86,12 +86,12 @@ public partial class PaymentInfoFWView
             string fwResponsevalue = await FlywireWebView.EvaluateJavaScriptAsync("getFwResponse()");
             if (!String.IsNullOrEmpty(fwResponsevalue))
             {
-                // Stops the polling timer as soon as the widget returns any non-empty text, even
-                // if it fails to deserialize.
-                flag = false;
+                // Stops the polling timer once the widget's text gives a response; text that fails
+                // to deserialize leaves polling on, so the count limit still leads back.
                 var fwResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Renlevel.Mobile.Model.Model.Payment.FWResponse>(fwResponsevalue);
                 if (fwResponse != null)
                 {
+                    flag = false;
                     _viewModel.FWResponse = fwResponse;
                 }
             }

@@ -63,16 +63,15 @@ public partial class PaymentInfoPixCreateUserView : ContentPage
             s.Name.Equals(_viewModel.State, StringComparison.OrdinalIgnoreCase));
             _viewModel.SelectedStatePicker = StatePicker.SelectedItem as BZState;
 
-            // IsBusy is reset only on success. A failed load rethrows with the busy flag still
-            // set.
             _viewModel.IsBusy = false;
         }
         catch (Exception ex)
         {
             System.Console.WriteLine(ex.Message);
-            // The exception is rethrown from an async void handler, so it reaches the
-            // synchronization context instead of any caller.
-            throw;
+            // A failed load clears the busy flag and is shown, not rethrown from this async void
+            // handler.
+            _viewModel.IsBusy = false;
+            await DisplayAlert("Error", $"{ex.Message}; {ex.InnerException?.Message ?? string.Empty}", "OK");
         }
     }
 

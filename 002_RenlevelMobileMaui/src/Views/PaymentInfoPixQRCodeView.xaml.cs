@@ -10,6 +10,7 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
 {
     private readonly PaymentInfoPixQRCodeViewModel _viewModel;
     private BZPixModel _bZPixModel = null;
+    private int _countdown;
     public PaymentInfoPixQRCodeView(BZPixModel bZPixModel)
 	{
         try
@@ -33,7 +34,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
     }
 
     /// <summary>
-    /// Each time the page appears, it starts a new 15-minute countdown from the beginning.
+    /// Each time the page appears, it starts a new 15-minute countdown from the beginning; the
+    /// countdown of an earlier appearance stops when the page disappears.
     /// </summary>
     protected override async void OnAppearing()
     {
@@ -47,6 +49,7 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
             TimeSpan _remainingTime = TimeSpan.Zero;
             TimeSpan _initialTime = TimeSpan.FromMinutes(15);
             int cont = 1;
+            int countdown = ++_countdown;
 
             _remainingTime = _initialTime;
             // The timer label starts at 00:15:00 before the first tick.
@@ -56,6 +59,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
             // Returning true schedules the next one-second tick.
             Dispatcher.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
+                if (countdown != _countdown)
+                    return false;
                 _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
                 TimerLabel.Text = _remainingTime.ToString(@"hh\:mm\:ss");
 
@@ -98,7 +103,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                                 // the page ten seconds after the message is shown.
                                 Dispatcher.StartTimer(TimeSpan.FromSeconds(10), () =>
                                 {
-                                    _viewModel.Navigation.PopAsync(true);
+                                    if (countdown == _countdown)
+                                        _viewModel.Navigation.PopAsync(true);
                                     return false;
                                 });
                                 break;
@@ -107,7 +113,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                                 PixStatusLabel.Text = Localization.Strings.AmountMismatch;
                                 Dispatcher.StartTimer(TimeSpan.FromSeconds(10), () =>
                                 {
-                                    _viewModel.Navigation.PopAsync(true);
+                                    if (countdown == _countdown)
+                                        _viewModel.Navigation.PopAsync(true);
                                     return false;
                                 });
                                 break;
@@ -116,7 +123,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                                 PixStatusLabel.Text = Localization.Strings.DocMismatch;
                                 Dispatcher.StartTimer(TimeSpan.FromSeconds(10), () =>
                                 {
-                                    _viewModel.Navigation.PopAsync(true);
+                                    if (countdown == _countdown)
+                                        _viewModel.Navigation.PopAsync(true);
                                     return false;
                                 });
                                 break;
@@ -125,7 +133,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                                 PixStatusLabel.Text = Localization.Strings.PendingBZ;
                                 Dispatcher.StartTimer(TimeSpan.FromSeconds(10), () =>
                                 {
-                                    _viewModel.Navigation.PopAsync(true);
+                                    if (countdown == _countdown)
+                                        _viewModel.Navigation.PopAsync(true);
                                     return false;
                                 });
                                 break;
@@ -136,7 +145,8 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                                 PixStatusLabel.Text = "Status: " + _viewModel.BZPixStatusModel.PixStatus;
                                 Dispatcher.StartTimer(TimeSpan.FromSeconds(10), () =>
                                 {
-                                    _viewModel.Navigation.PopAsync(true);
+                                    if (countdown == _countdown)
+                                        _viewModel.Navigation.PopAsync(true);
                                     return false;
                                 });
                                 break;
@@ -158,6 +168,12 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
             throw;
         }
 
+    }
+
+    protected override void OnDisappearing()
+    {
+        base.OnDisappearing();
+        _countdown++;
     }
 
     private void ShareBtn_Clicked(object sender, EventArgs e)

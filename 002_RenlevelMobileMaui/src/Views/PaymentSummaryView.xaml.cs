@@ -29,8 +29,8 @@ public partial class PaymentSummaryView : ContentPage
         base.OnAppearing();
 
         // Flywire and Pix submit as soon as the page appears, without waiting for the button;
-        // OnAppearing can fire again on return to this page.
-        if (_viewModel.ProcessorType is PaymentProcessorTypeEnum.Flywire or PaymentProcessorTypeEnum.Pix)
+        // OnAppearing can fire again on return to this page, but submit is then already disabled.
+        if (_viewModel.EnableSubmit && _viewModel.ProcessorType is PaymentProcessorTypeEnum.Flywire or PaymentProcessorTypeEnum.Pix)
         {
             SubmitPaymentAsync();
         }

@@ -199,4 +199,20 @@ public class PaymentJobs(AppFixture app)
         Continue();
         Assert.Contains(Strings.TransactionRejected, app.Tap("[button " + Strings.Submit));
     }
+
+    [Fact]
+    public void J24_ADeclinedFlywireCardIsNotChargedWhenItsSummaryShowsAgain()
+    {
+        StartPayment("brazil", "Brasil#2024");
+        Amount(104);
+        Continue();
+        app.Post("flywire/pay?method=card&result=failed");
+        app.WaitFor(Strings.TransactionRejected, 40);
+        var summary = app.Page;
+        app.OnUi(() => summary.Navigation.PushAsync(new Microsoft.Maui.Controls.ContentPage())); // another page over the summary
+        app.Run("back");
+        Assert.Same(summary, app.Page);
+        app.Wait(5);
+        Assert.False(Paid(5002, 104));
+    }
 }
