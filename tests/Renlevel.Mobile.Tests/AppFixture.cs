@@ -53,6 +53,19 @@ public sealed class AppFixture : IDisposable
 
     public HttpClient Http { get; }
 
+    /// <summary>Runs <paramref name="step"/> while the server can't be reached, as on a lost network.</summary>
+    public void Offline(Action step)
+    {
+        Environment.SetEnvironmentVariable("RENLEVEL_API_URL", "http://127.0.0.1:9/");
+        Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", "http://127.0.0.1:9/");
+        try { step(); }
+        finally
+        {
+            Environment.SetEnvironmentVariable("RENLEVEL_API_URL", Url);
+            Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", DevUrl);
+        }
+    }
+
     public PhoneHost Phone { get; }
 
     /// <summary>The screen after the last command.</summary>

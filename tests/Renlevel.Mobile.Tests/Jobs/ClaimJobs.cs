@@ -16,19 +16,6 @@ public class ClaimJobs(AppFixture app)
         return path;
     }
 
-    /// <summary>Runs <paramref name="step"/> while the server can't be reached, as on a lost network.</summary>
-    private void Offline(Action step)
-    {
-        Environment.SetEnvironmentVariable("RENLEVEL_API_URL", "http://127.0.0.1:9/");
-        Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", "http://127.0.0.1:9/");
-        try { step(); }
-        finally
-        {
-            Environment.SetEnvironmentVariable("RENLEVEL_API_URL", app.Url);
-            Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", app.DevUrl);
-        }
-    }
-
     private string Claims()
     {
         app.Login("member", "Member#2024");
@@ -100,13 +87,13 @@ public class ClaimJobs(AppFixture app)
     public void J24_ClaimPagesOpenedOfflineShowAnError()
     {
         app.Login("member", "Member#2024");
-        Offline(() => app.Open(Strings.Claims));
+        app.Offline(() => app.Open(Strings.Claims));
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("[busy", app.Answer("OK"));
         Claims();
         app.Tap("[button " + Strings.SubmitClaim);
         app.Run($"check {app.N("[ ]")}");
-        Offline(() => app.Tap("[button " + Strings.Next));
+        app.Offline(() => app.Tap("[button " + Strings.Next));
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("[busy", app.Answer("OK"));
         Assert.DoesNotContain("app crashed", app.Said);
@@ -120,21 +107,21 @@ public class ClaimJobs(AppFixture app)
         app.Tap("[button " + Strings.SubmitClaim);
         app.Run($"check {app.N("[ ]")}");
         app.Tap("[button " + Strings.Next);
-        Offline(() => app.Pick(Strings.PickMember, 1));
+        app.Offline(() => app.Pick(Strings.PickMember, 1));
         Assert.NotNull(app.Question);
         app.Answer("OK");
         app.Tap("[button " + Strings.SelectFiles);
         app.Tap("[button " + Strings.SelectFiles);
         app.Answer(Photo);
-        Offline(() => app.Tap("[button " + Strings.Preview));
+        app.Offline(() => app.Tap("[button " + Strings.Preview));
         Assert.Contains(Strings.ServiceProblem, app.Question);
         app.Answer("OK");
         app.Tap("[button " + Strings.Preview);
-        Offline(() => app.Tap("[toolbar " + Strings.Continue));
+        app.Offline(() => app.Tap("[toolbar " + Strings.Continue));
         Assert.Equal(2, app.Phone.Questions.Count(q => q.Text.Contains(Strings.ServiceProblem)));
         app.Answer("OK");
         app.Answer("OK");
-        Offline(() => app.Tap("[button " + Strings.SubmitClaim));
+        app.Offline(() => app.Tap("[button " + Strings.SubmitClaim));
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("[busy", app.Answer("OK"));
         Assert.DoesNotContain("app crashed", app.Said);

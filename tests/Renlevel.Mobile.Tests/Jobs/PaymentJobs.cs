@@ -53,29 +53,19 @@ public class PaymentJobs(AppFixture app)
         Assert.False(((PaymentMethodViewModel)app.Page.BindingContext).AmountIsValid);
     }
 
-    /// <summary>Runs <paramref name="step"/> while the server cannot be reached.</summary>
-    private string Offline(Func<string> step)
-    {
-        var (url, dev) = (Environment.GetEnvironmentVariable("RENLEVEL_API_URL"), Environment.GetEnvironmentVariable("RENLEVEL_API_DEV_URL"));
-        Environment.SetEnvironmentVariable("RENLEVEL_API_URL", "http://127.0.0.1:9/");
-        Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", "http://127.0.0.1:9/");
-        try { return step(); }
-        finally { Environment.SetEnvironmentVariable("RENLEVEL_API_URL", url); Environment.SetEnvironmentVariable("RENLEVEL_API_DEV_URL", dev); }
-    }
-
     /// <summary>A failed load of the methods or of the contact data is shown, and the member stays on the page.</summary>
     [Fact]
     public void J16_AServerFailureWhileChoosingTheMethodIsShown()
     {
         app.Login("member", "Member#2024");
-        Offline(() => app.Tap(Strings.MakePayment));
+        app.Offline(() => app.Tap(Strings.MakePayment));
         Assert.NotNull(app.Question);
         app.Answer("OK");
         Continue(); // no method to pay with
         app.Run("back");
         app.Tap(Strings.MakePayment);
         app.Tap(Strings.DifferentMethod);
-        Offline(Continue);
+        app.Offline(() => Continue());
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("app crashed", app.Said);
         Assert.Equal("PaymentMethodView", app.Page.GetType().Name);
@@ -155,6 +145,19 @@ public class PaymentJobs(AppFixture app)
     [Fact]
     public void J20_PayOnTheHostedFlywirePage()
     {
+        // A declined card is not charged when its summary shows again.
+        StartPayment("brazil", "Brasil#2024");
+        Amount(104);
+        Continue();
+        app.Post("flywire/pay?method=card&result=failed");
+        app.WaitFor(Strings.TransactionRejected, 40);
+        var summary = app.Page;
+        app.OnUi(() => summary.Navigation.PushAsync(new Microsoft.Maui.Controls.ContentPage())); // another page over the summary
+        app.Run("back");
+        Assert.Same(summary, app.Page);
+        app.Wait(5);
+        Assert.False(Paid(5002, 104));
+
         StartPayment("brazil", "Brasil#2024");
         Continue();
         Assert.Equal("PaymentInfoFWView", app.Page.GetType().Name);
@@ -198,21 +201,5 @@ public class PaymentJobs(AppFixture app)
         app.Tap("Mastercard ending in 4444");
         Continue();
         Assert.Contains(Strings.TransactionRejected, app.Tap("[button " + Strings.Submit));
-    }
-
-    [Fact]
-    public void J24_ADeclinedFlywireCardIsNotChargedWhenItsSummaryShowsAgain()
-    {
-        StartPayment("brazil", "Brasil#2024");
-        Amount(104);
-        Continue();
-        app.Post("flywire/pay?method=card&result=failed");
-        app.WaitFor(Strings.TransactionRejected, 40);
-        var summary = app.Page;
-        app.OnUi(() => summary.Navigation.PushAsync(new Microsoft.Maui.Controls.ContentPage())); // another page over the summary
-        app.Run("back");
-        Assert.Same(summary, app.Page);
-        app.Wait(5);
-        Assert.False(Paid(5002, 104));
     }
 }
