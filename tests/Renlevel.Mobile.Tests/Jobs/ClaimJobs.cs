@@ -23,6 +23,14 @@ public class ClaimJobs(AppFixture app)
         return app.Pick(Strings.PickMember, 0);
     }
 
+    /// <summary>Opens a new claim from the claims list and ticks its terms.</summary>
+    private void AcceptTheClaimTerms()
+    {
+        Claims();
+        app.Tap("[button " + Strings.SubmitClaim);
+        app.Run($"check {app.N("[ ]")}");
+    }
+
     [Fact]
     public void J24_ClaimsPerMemberWithTotalAndPaging()
     {
@@ -46,9 +54,7 @@ public class ClaimJobs(AppFixture app)
     [Fact]
     public void J26_SubmitANewClaimWithABill()
     {
-        Claims();
-        app.Tap("[button " + Strings.SubmitClaim);
-        app.Run($"check {app.N("[ ]")}");
+        AcceptTheClaimTerms();
         app.Tap("[button " + Strings.Next);
         Assert.Equal("ClaimMultipleView", app.Page.GetType().Name);
         Assert.Contains($"[date: {DateTime.Today:yyyy-MM-dd}]", app.Pick(Strings.PickMember, 0));
@@ -64,9 +70,7 @@ public class ClaimJobs(AppFixture app)
     [Fact]
     public void J27_AttachPreviewAndDeleteClaimFiles()
     {
-        Claims();
-        app.Tap("[button " + Strings.SubmitClaim);
-        app.Run($"check {app.N("[ ]")}");
+        AcceptTheClaimTerms();
         app.Tap("[button " + Strings.Next);
         app.Tap("[button " + Strings.SelectFiles, app.N(Strings.MedicalRecords));
         app.Tap("[button " + Strings.SelectFiles);
@@ -90,9 +94,7 @@ public class ClaimJobs(AppFixture app)
         app.Offline(() => app.Open(Strings.Claims));
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("[busy", app.Answer("OK"));
-        Claims();
-        app.Tap("[button " + Strings.SubmitClaim);
-        app.Run($"check {app.N("[ ]")}");
+        AcceptTheClaimTerms();
         app.Offline(() => app.Tap("[button " + Strings.Next));
         Assert.NotNull(app.Question);
         Assert.DoesNotContain("[busy", app.Answer("OK"));
@@ -103,9 +105,7 @@ public class ClaimJobs(AppFixture app)
     [Fact]
     public void J26_NewClaimOfflineShowsErrorsAndStaysUsable()
     {
-        Claims();
-        app.Tap("[button " + Strings.SubmitClaim);
-        app.Run($"check {app.N("[ ]")}");
+        AcceptTheClaimTerms();
         app.Tap("[button " + Strings.Next);
         app.Offline(() => app.Pick(Strings.PickMember, 1));
         Assert.NotNull(app.Question);
