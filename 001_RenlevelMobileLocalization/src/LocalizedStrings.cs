@@ -1,5 +1,3 @@
-using System.Resources;
-
 namespace Renlevel.Mobile.Localization
 {
     public class LocalizedStrings
