@@ -7,6 +7,7 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Utility;
 using Renlevel.Mobile.Maui.Contracts.Services;
+using Renlevel.Mobile.Model.Enums;
 using Renlevel.Mobile.Model.Model;
 using Renlevel.Mobile.Localization;
 using Microsoft.Maui.Media;
@@ -153,11 +154,11 @@ public class MediaFileManageViewModel : BaseViewModel
             int fileTypeId = 0;
             if (title == Strings.Bills)
             {
-                fileTypeId = 1;
+                fileTypeId = (int)ClaimFileTypeEnum.Bill;
             }
             else if (title ==  Strings.MedicalRecords)
             {
-                fileTypeId = 2;
+                fileTypeId = (int)ClaimFileTypeEnum.MedicalRecord;
             }
             if (files != null && files.Any())
             {
