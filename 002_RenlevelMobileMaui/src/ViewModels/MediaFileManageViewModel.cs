@@ -277,8 +277,8 @@ public class MediaFileManageViewModel : BaseViewModel
 
             using (var streamPhoto = await photoResult.OpenReadAsync())
             {
-                byte[] f = ReadFully(streamPhoto);
-                byte[] compressedBytes = Compress.CompressImage(f, 40);
+                byte[] photoBytes = ReadFully(streamPhoto);
+                byte[] compressedBytes = Compress.CompressImage(photoBytes, 40);
                 _files.Add(new File
                 {
                     Name = photoResult.FileName,
