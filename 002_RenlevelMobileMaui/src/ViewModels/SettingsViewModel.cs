@@ -185,7 +185,7 @@ namespace Renlevel.Mobile.Maui.ViewModels {
         /// whether the language changed or not.
         /// </summary>
         public async Task ApplyChanges() {
-            if ((LanguageEnum)AccountInfoService.ApplicationLanguage != (LanguageEnum)SelectedLanguage.Id) {
+            if (AccountInfoService.ApplicationLanguage != (LanguageEnum)SelectedLanguage.Id) {
                 var locale = new CultureInfo(SelectedLanguage.Code);
                 var localizeService = App.Services.GetService<ILocalizeService>();
                 AccountInfoService.ApplicationLanguage = (LanguageEnum)SelectedLanguage.Id;
