@@ -6,6 +6,7 @@ using Renlevel.Mobile.Maui.Contracts.Services;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
 using Renlevel.Mobile.MauiCore.Contracts.Services;
+using Renlevel.Mobile.Model.Enums;
 using Renlevel.Mobile.Model.Model;
 
 namespace Renlevel.Mobile.Maui.ViewModels
@@ -73,13 +74,13 @@ namespace Renlevel.Mobile.Maui.ViewModels
             // update their national identification; any other value does nothing.
             switch (teleMedicineResult.Response)
             {
-                case -1:
+                case (int)TeleMedicineResultEnum.Error:
                     await DialogService.ShowAlertAsync(Strings.ServiceProblem, Strings.Message, Strings.Ok);
                     break;
-                case 0:
+                case (int)TeleMedicineResultEnum.Ok:
                     HandleLink (new Link { LinkValue = teleMedicineResult.Url });
                     break;
-                case 1:
+                case (int)TeleMedicineResultEnum.MissCpf:
                     await DialogService.ShowAlertAsync(Strings.UpdateNationalIdentification, Strings.Message, Strings.Ok);
                     break;
             }
