@@ -205,7 +205,7 @@ namespace Renlevel.Mobile.Maui.ViewModels {
         /// Returns null when no loaded language matches the current application language, including
         /// before GetLanguages has run.
         /// </summary>
-        public Language GetLanguageIndex() => _languages.FirstOrDefault(x => x.Id == (int)AccountInfoService.ApplicationLanguage);
+        public Language GetApplicationLanguage() => _languages.FirstOrDefault(x => x.Id == (int)AccountInfoService.ApplicationLanguage);
 
         #endregion
     }

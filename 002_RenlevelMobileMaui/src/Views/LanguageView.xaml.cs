@@ -30,7 +30,7 @@ namespace Renlevel.Mobile.Maui.Views
             LanguagePicker.IsEnabled = false;
             await _viewModel.GetLanguages();
             LanguagePicker.ItemsSource = _viewModel.Languages;
-            LanguagePicker.SelectedItem = _viewModel.GetLanguageIndex() ?? _viewModel.SelectedLanguage;
+            LanguagePicker.SelectedItem = _viewModel.GetApplicationLanguage() ?? _viewModel.SelectedLanguage;
             LanguagePicker.IsEnabled = true;
         }
 
