@@ -17,7 +17,7 @@ namespace Renlevel.Mobile.MauiCore.Contracts.Repository
 
         Task<PolicyDetail> GetPolicyPaymentInfo(int policyId, PolicyTypeEnum policyType);
 
-        Task<AgentDetail> GetAgentDetails(int policyId);
+        Task<AgentDetail> GetAgentDetails(int agentId);
 
         /// <summary>
         /// Invoice and payment lists are bounded by a start date.

@@ -12,7 +12,7 @@ namespace Renlevel.Mobile.MauiCore.Contracts.Services
         Task<PolicyDetail> GetPolicyGeneralInfo(int policyId, PolicyTypeEnum policyType);
         Task<PolicyDetail> GetPolicyContactInfo(int policyId, PolicyTypeEnum policyType);
         Task<PolicyDetail> GetPolicyPaymentInfo(int policyId, PolicyTypeEnum policyType);
-        Task<AgentDetail> GetAgentDetails(int policyId);
+        Task<AgentDetail> GetAgentDetails(int agentId);
         /// <summary>
         /// GetMembersDetails and GetMembersDetailsActive both take a start date.
         /// </summary>

@@ -37,12 +37,9 @@ namespace Renlevel.Mobile.MauiCore.Services.Data
             return await _policyRepository.GetPolicyPaymentInfo(policyId, policyType);
         }
 
-        /// <summary>
-        /// The value passed is the agent id (the interface names it policyId).
-        /// </summary>
-        public async Task<AgentDetail> GetAgentDetails(int policyId)
+        public async Task<AgentDetail> GetAgentDetails(int agentId)
         {
-            return await _policyRepository.GetAgentDetails(policyId);
+            return await _policyRepository.GetAgentDetails(agentId);
         }
 
         public async Task<List<MemberDetail>> GetMembersDetails(int policyId, DateTime from)
