@@ -82,12 +82,11 @@ namespace Renlevel.Mobile.MauiCore.Repositories
             // A null response, or any status other than "success", maps to BadRequest with a null
             // Token.
             FDTokenResults responsefd = await _restService.PostAsync<FDTokenResults>($"{_urlConstants.FD_APIUrl}transactions/tokens", objPayload, setHeaders);
-            PaymentResponse result = new()
+            return new PaymentResponse
             {
                 Status = responsefd?.status == "success" ? System.Net.HttpStatusCode.Created : System.Net.HttpStatusCode.BadRequest,
                 Token = responsefd?.token?.value
             };
-            return result;
         }
 
         /// <summary>
