@@ -146,10 +146,10 @@ namespace Renlevel.Mobile.MauiCore.Repositories
                     Token = receipt.GetDataKey(),
                     AuthorizationNumber = receipt.GetAuthCode(),
                     AccountHolderName = infoArray[1],
-                    AccountNumber = request.PaymentMethodId == 4 ? !string.IsNullOrEmpty(receipt.GetResDataMaskedPan()) ? ("*****" + receipt.GetResDataMaskedPan().Substring(receipt.GetResDataMaskedPan().Length - 5)) : string.Empty :
+                    AccountNumber = request.PaymentMethodId == (int)PaymentMethodTypeEnum.CreditCard ? !string.IsNullOrEmpty(receipt.GetResDataMaskedPan()) ? ("*****" + receipt.GetResDataMaskedPan().Substring(receipt.GetResDataMaskedPan().Length - 5)) : string.Empty :
                         !string.IsNullOrEmpty(receipt.GetResMaskedAccountNum()) ? ("*****" + receipt.GetResMaskedAccountNum().Substring(receipt.GetResMaskedAccountNum().Length - 5)) : string.Empty,
-                    ExtNumber = request.PaymentMethodId == 4 ? receipt.GetResDataExpdate() : receipt.GetResCheckNum(),
-                    ExtType = request.PaymentMethodId == 4 ? receipt.GetCardType() : receipt.GetResAccountType(),
+                    ExtNumber = request.PaymentMethodId == (int)PaymentMethodTypeEnum.CreditCard ? receipt.GetResDataExpdate() : receipt.GetResCheckNum(),
+                    ExtType = request.PaymentMethodId == (int)PaymentMethodTypeEnum.CreditCard ? receipt.GetCardType() : receipt.GetResAccountType(),
                     DataResponse = new
                     {
                         Code = receipt.GetResponseCode(),
