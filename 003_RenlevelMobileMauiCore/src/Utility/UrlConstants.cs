@@ -14,7 +14,7 @@ namespace Renlevel.Mobile.MauiCore.Utility
     ///                         First Data credentials; RENLEVEL_MNR_STORE_ID, RENLEVEL_MNR_API_TOKEN Moneris ones.
     /// Each endpoint is {base}api/{property name}, e.g. http://127.0.0.1:5080/api/LoginUrl; CheckBINInfo
     /// ends in "/" and the card number follows. FD_APIUrl is {base}firstdata/ (the token call adds
-    /// "transactions/tokens"). The Moneris stand-in reads its own address (see stubs/Moneris).
+    /// "transactions/tokens"). The Moneris library reads its own address.
     /// </summary>
     public class UrlConstants
     {
