@@ -73,9 +73,9 @@ public partial class PatientRespView : ContentPage
             return;
         }
 
-        var picker = PolicyYearsPicker.SelectedItem as PolicyYear;
+        var policyYear = PolicyYearsPicker.SelectedItem as PolicyYear;
 
-        _viewModel.SelectedPolicyYear = picker;
+        _viewModel.SelectedPolicyYear = policyYear;
 
         PolicyYearsPicker.IsEnabled = false;
 
