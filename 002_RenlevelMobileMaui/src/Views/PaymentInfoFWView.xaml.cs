@@ -8,7 +8,7 @@ public partial class PaymentInfoFWView
     private readonly PaymentInfoFWViewModel _viewModel;
     private int count;
     private string fwResponse;
-    private bool flag = true;
+    private bool keepPolling = true;
     private bool polling;
 
     public PaymentInfoFWView()
@@ -41,19 +41,19 @@ public partial class PaymentInfoFWView
     }
     private void FlywireWebView_Navigated(object sender, WebNavigatedEventArgs e)
     {
-        // Runs every 3 seconds until flag is false. Only the first Navigated event starts it, so one
+        // Runs every 3 seconds until keepPolling is false. Only the first Navigated event starts it, so one
         // timer polls and the summary step runs once.
         if (polling)
             return;
         polling = true;
         Dispatcher.StartTimer(TimeSpan.FromSeconds(3), () =>
         {
-            CallBackFunc();
-            return flag;
+            OnPollingTick();
+            return keepPolling;
         });
 
     }
-    private async void CallBackFunc()
+    private async void OnPollingTick()
     {
         count += 1;
         GetFwResponse();
@@ -91,7 +91,7 @@ public partial class PaymentInfoFWView
                 var fwResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<Renlevel.Mobile.Model.Model.Payment.FWResponse>(fwResponsevalue);
                 if (fwResponse != null)
                 {
-                    flag = false;
+                    keepPolling = false;
                     _viewModel.FWResponse = fwResponse;
                 }
             }
@@ -102,7 +102,7 @@ public partial class PaymentInfoFWView
 
     private async Task GoBack()
     {
-        flag = false;
+        keepPolling = false;
         await _viewModel.ShowNavigationPage(typeof(PaymentMethodView)); //Navigate to  new  page
     }
 }
