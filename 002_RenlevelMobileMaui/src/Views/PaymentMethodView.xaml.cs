@@ -85,11 +85,11 @@ namespace Renlevel.Mobile.Maui.Views
             {
                 // A Value of 0 goes to the platform payment summary. A negative Value needs card
                 // or account details first. A positive Value goes straight to the summary.
-                if ((int)_viewModel.SelectedPaymentMethod.Value == 0)
+                if (_viewModel.SelectedPaymentMethod.Value == 0)
                 {
                     _viewModel.ShowPlatformPaymentSummaryView();
                 }
-                else if ((int)_viewModel.SelectedPaymentMethod.Value < 0)
+                else if (_viewModel.SelectedPaymentMethod.Value < 0)
                 {
                     try
                     {
