@@ -4,6 +4,7 @@ using Microsoft.Maui.Controls;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.MauiCore.Contracts.Model;
+using Renlevel.Mobile.MauiCore.Enums;
 
 namespace Renlevel.Mobile.Maui.Views;
 
@@ -47,7 +48,7 @@ public partial class ServicesView : ContentPage
         // early; it also lets the same row be tapped again.
         ServiceMenuLv.SelectedItem = null;
 
-        if (item != null && (int)item.ItemType != -1)
+        if (item != null && item.ItemType != MenuEnums.PageEnum.Empty)
             await _viewModel.ShowNavigationPage(item.TargetType);
 
         ServiceMenuLv.SelectedItem = null;
