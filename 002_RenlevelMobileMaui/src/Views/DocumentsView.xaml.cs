@@ -61,8 +61,8 @@ public partial class DocumentsView : ContentPage
 
             // Clearing the selection lets the same document be tapped again; setting null
             // re-raises SelectionChanged, which the empty-selection check above ignores.
-            if (((SelectableItemsView)collectionView).SelectedItem != null)
-                ((SelectableItemsView)collectionView).SelectedItem = null;
+            if (collectionView.SelectedItem != null)
+                collectionView.SelectedItem = null;
 
         }
         catch (Exception ex)
