@@ -59,13 +59,13 @@ public partial class LinksView : ContentPage
         {
             _viewModel.HandleLink(item);
             
-            var tmp = (CollectionView)sender;
+            var collectionView = (CollectionView)sender;
             
             // Clearing the selection raises SelectionChanged again with an empty selection, which
             // the count check returns on, and lets the same link be tapped again.
-            if(tmp.SelectedItem != null)
+            if(collectionView.SelectedItem != null)
             {
-                tmp.SelectedItem = null;
+                collectionView.SelectedItem = null;
             }
         }
         catch(Exception? ex)
