@@ -75,8 +75,8 @@ public partial class PaymentSummaryView : ContentPage
 
             // The method page is looked up before any removal and its view model cleared before
             // the page itself is removed.
-            if (paymentMethodView is PaymentMethodView paymentMethodPage2)
-                paymentMethodPage2.ClearViewModel();
+            if (paymentMethodView is PaymentMethodView paymentMethodPage)
+                paymentMethodPage.ClearViewModel();
             
             _viewModel.RemoveNavigationPage(typeof(PaymentMethodView));
         }
