@@ -94,10 +94,10 @@ public partial class ClaimView : ContentPage
     { 
         try
         {
-            // Obtener el tama√±o del contenido y el ScrollView
+            // Obtener el tamaño del contenido y el ScrollView
             if(sender is not ScrollView scrollView) return;
             double bottomThreshold = 1;
-            // Detectar si se lleg√≥ al final del scroll
+            // Detectar si se llegó al final del scroll
             if (e.ScrollY + scrollView.Height >= (scrollView.ContentSize.Height - bottomThreshold) && _viewModel.Claims.Count < _viewModel.TotalClaim)
             {await _viewModel.LoadClaims();}
         }
