@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
+using Renlevel.Mobile.Model.Enums;
 
 namespace Renlevel.Mobile.Maui.Views
 {
@@ -26,10 +27,10 @@ namespace Renlevel.Mobile.Maui.Views
 
             var accountInfoService = App.Services.GetService<MauiCore.Contracts.Model.IAccountInfoService>();
             var localAuthType = App.Services.GetService<Contracts.Services.IAppInfoService>()?.GetLocalAuthType;
-            // Values other than 3 and 2 keep the label text from the XAML.
-            if (localAuthType == 3)
+            // Values other than FaceId and TouchId keep the label text from the XAML.
+            if (localAuthType == (int)LocalAuthTypeEnum.FaceId)
                 EnableTouchLabel.Text = Localization.Strings.EnableFaceId;
-            if (localAuthType == 2)
+            if (localAuthType == (int)LocalAuthTypeEnum.TouchId)
                 EnableTouchLabel.Text = Localization.Strings.EnableTouchId;
 
             // A missing account service or issuer falls back to an empty issuer string, and the
