@@ -45,11 +45,11 @@ public partial class App : Microsoft.Maui.Controls.Application
                 localize.SetLocale(ci);
             }
 
-            var filterCustomerByContactListView = Services.GetRequiredService<LoginView>();
-            NavigationPage nav = new(filterCustomerByContactListView);
+            var loginView = Services.GetRequiredService<LoginView>();
+            NavigationPage nav = new(loginView);
             // Hides the bar on the login page only; pages pushed later keep the bar styled from
             // App.xaml.
-            NavigationPage.SetHasNavigationBar(filterCustomerByContactListView, false);
+            NavigationPage.SetHasNavigationBar(loginView, false);
 
             MainPage = nav;
         }
