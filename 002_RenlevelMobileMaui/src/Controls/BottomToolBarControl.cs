@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 using Renlevel.Mobile.Maui.Helpers;
 
@@ -36,7 +35,7 @@ public class BottomToolBarControl : ContentView
     {
         var button = new Button
         {
-            Text = ((IMarkupExtension)new TranslateExtension { Text = name }).ProvideValue(null)?.ToString(),
+            Text = new TranslateExtension { Text = name }.ProvideValue(null)?.ToString(),
             CommandParameter = name,
             FontSize = 12,
             CornerRadius = 0,

@@ -57,7 +57,7 @@ namespace Renlevel.Mobile.Maui.Helpers
         //Used for View Controls
         public static object GetObject(BindableObject target)
         {
-            return (object)target.GetValue(ObjectProperty);
+            return target.GetValue(ObjectProperty);
         }
 
         //Used for View Controls
