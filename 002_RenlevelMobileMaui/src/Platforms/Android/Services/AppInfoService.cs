@@ -1,5 +1,6 @@
 using Renlevel.Mobile.Maui.Contracts.Services;
 using Microsoft.Maui.ApplicationModel;
+using Renlevel.Mobile.Model.Enums;
 
 namespace Renlevel.Mobile.Maui.Platforms.Android.Services
 {
@@ -13,6 +14,6 @@ namespace Renlevel.Mobile.Maui.Platforms.Android.Services
         /// <summary>
         /// Always 0 on this platform.
         /// </summary>
-        public int GetLocalAuthType => 0;
+        public int GetLocalAuthType => (int)LocalAuthTypeEnum.None;
     }
 }
