@@ -1,7 +1,6 @@
 using Renlevel.Mobile.Maui.ViewModels;
 using Renlevel.Mobile.Maui.Helpers;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Xaml.Internals;
 using Microsoft.Maui.Layouts;
 
@@ -317,8 +316,7 @@ public partial class ClaimMultipleView : ContentPage
 
     private static string Translate(string key)
     {
-        var extension = new TranslateExtension { Text = key };
-        return ((IMarkupExtension)extension).ProvideValue(new XamlServiceProvider())?.ToString();
+        return new TranslateExtension { Text = key }.ProvideValue(new XamlServiceProvider())?.ToString();
     }
 
     private static Label CreateLabel(string text, string styleKey, LayoutOptions? horizontalOptions = null, LayoutOptions? verticalOptions = null)

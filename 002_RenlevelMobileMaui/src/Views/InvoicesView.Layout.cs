@@ -1,6 +1,5 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using Renlevel.Mobile.Maui.Controls;
@@ -325,7 +324,7 @@ public partial class InvoicesView : ContentPage
     /// XAML service provider, so null is passed.
     /// </summary>
     private static object Translate(string key) =>
-        ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        new TranslateExtension { Text = key }.ProvideValue(null);
 
     private static BoxView CreateSeparator(double height)
     {

@@ -5,7 +5,6 @@ using Renlevel.Mobile.Maui.Helpers;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
-using Microsoft.Maui.Controls.Xaml;
 
 namespace Renlevel.Mobile.Maui.Views;
 
@@ -25,7 +24,7 @@ public partial class PaymentInfoPixCreateUserView : ContentPage
     private static T FindResource<T>(string key) => (T)Application.Current!.Resources[key];
 
     private static string Translate(string key) =>
-        ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null!)?.ToString() ?? string.Empty;
+        new TranslateExtension { Text = key }.ProvideValue(null!)?.ToString() ?? string.Empty;
 
     /// <summary>
     /// Builds the whole page in code and assigns every field named in the attribute. The converters

@@ -7,7 +7,6 @@ using CommunityToolkit.Mvvm.Input;
 using Renlevel.Mobile.Model;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 
 public partial class PaymentInfoPixQRCodeView : ContentPage
@@ -192,7 +191,7 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
     {
         // The text is translated once, with no service provider. Labels keep that text and do not
         // update if the culture changes later.
-        return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        return new TranslateExtension { Text = key }.ProvideValue(null);
     }
 
     private Button CreateActionButton(string textKey, Thickness margin)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using Renlevel.Mobile.Maui.Controls;
@@ -458,7 +457,7 @@ namespace Renlevel.Mobile.Maui.Views
     {
       // ProvideValue is called with no service provider, so the translation resolves from Text
       // alone.
-      return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+      return new TranslateExtension { Text = key }.ProvideValue(null);
     }
 
     private static Thickness ByPlatform(Thickness iOS, Thickness android)
