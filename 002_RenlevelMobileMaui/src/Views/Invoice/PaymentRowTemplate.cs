@@ -27,25 +27,25 @@ namespace Renlevel.Mobile.Maui.Views.Invoice
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30, GridUnitType.Star) });
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30, GridUnitType.Star) });
 
-            Label PaymentMethod = new Label { VerticalOptions = LayoutOptions.Center, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), FontAttributes = FontAttributes.None };
-            Grid.SetRow(PaymentMethod, 0);
-            Grid.SetColumn(PaymentMethod, 0);
-            PaymentMethod.SetBinding(Label.TextProperty, new Binding("PaymentMethod"));
-            grid.Children.Add(PaymentMethod);
+            Label paymentMethodLabel = new Label { VerticalOptions = LayoutOptions.Center, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), FontAttributes = FontAttributes.None };
+            Grid.SetRow(paymentMethodLabel, 0);
+            Grid.SetColumn(paymentMethodLabel, 0);
+            paymentMethodLabel.SetBinding(Label.TextProperty, new Binding("PaymentMethod"));
+            grid.Children.Add(paymentMethodLabel);
 
             // The right margin of 15 keeps the end-aligned amount from running into the
             // end-aligned date.
-            Label Amount = new Label { VerticalOptions = LayoutOptions.Center, Margin = new Thickness(0, 5, 15, 5), HorizontalTextAlignment = TextAlignment.End, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), FontAttributes = FontAttributes.None };
-            Grid.SetRow(Amount, 0);
-            Grid.SetColumn(Amount, 1);
-            Amount.SetBinding(Label.TextProperty, new Binding("AmountString"));
-            grid.Children.Add(Amount);
+            Label amountLabel = new Label { VerticalOptions = LayoutOptions.Center, Margin = new Thickness(0, 5, 15, 5), HorizontalTextAlignment = TextAlignment.End, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), FontAttributes = FontAttributes.None };
+            Grid.SetRow(amountLabel, 0);
+            Grid.SetColumn(amountLabel, 1);
+            amountLabel.SetBinding(Label.TextProperty, new Binding("AmountString"));
+            grid.Children.Add(amountLabel);
 
-            Label PaymentDate = new Label { VerticalOptions = LayoutOptions.Center, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), HorizontalTextAlignment = TextAlignment.End, FontAttributes = FontAttributes.None };
-            Grid.SetRow(PaymentDate, 0);
-            Grid.SetColumn(PaymentDate, 2);
-            PaymentDate.SetBinding(Label.TextProperty, new Binding("PaymentDateString"));
-            grid.Children.Add(PaymentDate);
+            Label paymentDateLabel = new Label { VerticalOptions = LayoutOptions.Center, FontSize = 12, TextColor = Color.FromRgb(152, 152, 152), HorizontalTextAlignment = TextAlignment.End, FontAttributes = FontAttributes.None };
+            Grid.SetRow(paymentDateLabel, 0);
+            Grid.SetColumn(paymentDateLabel, 2);
+            paymentDateLabel.SetBinding(Label.TextProperty, new Binding("PaymentDateString"));
+            grid.Children.Add(paymentDateLabel);
 
             StackLayout stackLayout = new StackLayout
             {
@@ -56,13 +56,11 @@ namespace Renlevel.Mobile.Maui.Views.Invoice
             stackLayout.Children.Add(grid);
 
             // A transparent selected background keeps a tapped row looking like the others.
-            ExtendedViewCell extendedViewCell = new ExtendedViewCell
+            return new ExtendedViewCell
             {
                 SelectedBackgroundColor = Colors.Transparent,
                 View = stackLayout,
             };
-
-            return extendedViewCell;
         }
     }
 }
