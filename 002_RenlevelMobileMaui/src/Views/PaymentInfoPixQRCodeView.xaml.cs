@@ -46,14 +46,14 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
             PixStatusLabel.IsVisible = false;
             
 
-            TimeSpan _remainingTime = TimeSpan.Zero;
-            TimeSpan _initialTime = TimeSpan.FromMinutes(15);
+            TimeSpan remainingTime = TimeSpan.Zero;
+            TimeSpan initialTime = TimeSpan.FromMinutes(15);
             int cont = 1;
             int countdown = ++_countdown;
 
-            _remainingTime = _initialTime;
+            remainingTime = initialTime;
             // The timer label starts at 00:15:00 before the first tick.
-            TimerLabel.Text = _remainingTime.ToString(@"hh\:mm\:ss"); // Atualiza o rótulo imediatamente
+            TimerLabel.Text = remainingTime.ToString(@"hh\:mm\:ss"); // Atualiza o rótulo imediatamente
 
             // The callback runs on the page's dispatcher, so it can update the labels directly.
             // Returning true schedules the next one-second tick.
@@ -61,10 +61,10 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
             {
                 if (countdown != _countdown)
                     return false;
-                _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
-                TimerLabel.Text = _remainingTime.ToString(@"hh\:mm\:ss");
+                remainingTime = remainingTime.Subtract(TimeSpan.FromSeconds(1));
+                TimerLabel.Text = remainingTime.ToString(@"hh\:mm\:ss");
 
-                if (_remainingTime <= TimeSpan.Zero)
+                if (remainingTime <= TimeSpan.Zero)
                 {
                  
                     return false; // Para o timer
@@ -90,7 +90,7 @@ public partial class PaymentInfoPixQRCodeView : ContentPage
                         // Zeroing the countdown stops the timer on the next tick: that tick
                         // subtracts one second to reach -00:00:01, which is at or below zero, so
                         // it returns false. This tick still returns true.
-                        _remainingTime = TimeSpan.Zero;
+                        remainingTime = TimeSpan.Zero;
                         switch (_viewModel.BZPixStatusModel.PixStatus)
                         {
                             case "paid":
