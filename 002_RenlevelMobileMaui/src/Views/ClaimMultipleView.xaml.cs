@@ -3,6 +3,7 @@ using System.Linq;
 using Microsoft.Maui.Controls;
 using Renlevel.Mobile.Localization;
 using Renlevel.Mobile.Maui.ViewModels;
+using Renlevel.Mobile.Model.Enums;
 using Renlevel.Mobile.Model.Model;
 
 namespace Renlevel.Mobile.Maui.Views
@@ -62,11 +63,11 @@ namespace Renlevel.Mobile.Maui.Views
 
                 // File type 1 belongs to the invoice stack and type 2 to the medical record stack.
                 // Files with a null type id count as 0 and show neither stack.
-                if (_viewModel.Files.Any(f => f.ClaimFileTypeId.GetValueOrDefault() == 1))
+                if (_viewModel.Files.Any(f => f.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.Bill))
                 {
                     InvoiceFileStack.IsVisible = true;
                 }
-                if (_viewModel.Files.Any(f => f.ClaimFileTypeId.GetValueOrDefault() == 2))
+                if (_viewModel.Files.Any(f => f.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.MedicalRecord))
                 {
                     MedicalRecordFileStack.IsVisible = true;
                 }
@@ -141,7 +142,7 @@ namespace Renlevel.Mobile.Maui.Views
             {               
                 // The picker opens only while no invoice file exists, so at most one invoice set
                 // is attached at a time.
-                if (_viewModel.Files.All(f => f.ClaimFileTypeId.GetValueOrDefault() != 1) && _viewModel.Navigation is not null)
+                if (_viewModel.Files.All(f => f.ClaimFileTypeId.GetValueOrDefault() != (int)ClaimFileTypeEnum.Bill) && _viewModel.Navigation is not null)
                 {
                     try
                     {
@@ -167,12 +168,12 @@ namespace Renlevel.Mobile.Maui.Views
                 InvoicesRemoveFileBtn.IsEnabled = false;
 
                 // Temporary files are removed one by one before the in-memory list is pruned.
-                foreach (ClaimFileTemp file in _viewModel.Files.Where(file => file.ClaimFileTypeId.GetValueOrDefault() == 1))
+                foreach (ClaimFileTemp file in _viewModel.Files.Where(file => file.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.Bill))
                 {
                     await _viewModel.RemoveClaimFileTemp(file.Guid);
                 }
 
-                _viewModel.Files.RemoveAll(f => f.ClaimFileTypeId.GetValueOrDefault() == 1);
+                _viewModel.Files.RemoveAll(f => f.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.Bill);
 
                 InvoicesRemoveFileBtn.IsEnabled = true;
                 InvoiceFileStack.IsVisible = false;
@@ -192,7 +193,7 @@ namespace Renlevel.Mobile.Maui.Views
         {
             try
             {
-                if (_viewModel.Files.All(f => f.ClaimFileTypeId.GetValueOrDefault() != 2) && _viewModel.Navigation is not null)
+                if (_viewModel.Files.All(f => f.ClaimFileTypeId.GetValueOrDefault() != (int)ClaimFileTypeEnum.MedicalRecord) && _viewModel.Navigation is not null)
                 {
                     try
                     {
@@ -217,12 +218,12 @@ namespace Renlevel.Mobile.Maui.Views
             {
                 MedicalRecordRemoveFileBtn.IsEnabled = false;
 
-                foreach (ClaimFileTemp file in _viewModel.Files.Where(file => file.ClaimFileTypeId.GetValueOrDefault() == 2))
+                foreach (ClaimFileTemp file in _viewModel.Files.Where(file => file.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.MedicalRecord))
                 {
                     await _viewModel.RemoveClaimFileTemp(file.Guid);
                 }
 
-                _viewModel.Files.RemoveAll(f => f.ClaimFileTypeId.GetValueOrDefault() == 2);
+                _viewModel.Files.RemoveAll(f => f.ClaimFileTypeId.GetValueOrDefault() == (int)ClaimFileTypeEnum.MedicalRecord);
 
                 MedicalRecordRemoveFileBtn.IsEnabled = true;
                 MedicalRecordFileStack.IsVisible = false;
