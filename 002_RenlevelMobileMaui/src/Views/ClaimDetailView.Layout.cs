@@ -1,6 +1,5 @@
 namespace Renlevel.Mobile.Maui.Views;
 
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Layouts;
 using Renlevel.Mobile.Maui.Helpers;
 using Renlevel.Mobile.Maui.ViewModels;
@@ -187,6 +186,6 @@ public partial class ClaimDetailView : ContentPage
     {
         // The markup extension is called directly with no service provider, so TranslateExtension
         // must not depend on one.
-        return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        return new TranslateExtension { Text = key }.ProvideValue(null);
     }
 }
