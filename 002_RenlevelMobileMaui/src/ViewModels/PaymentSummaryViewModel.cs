@@ -455,7 +455,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
             var paymentMethod = _paymentInfoService.PaymentMethod;
             // AccountInfo2 is expected to be "x/country". Its first segment goes into AccountData
             // and its second, when present, is the default country code.
-            string[] layout = paymentMethod.AccountInfo2.Split("/");
+            string[] accountInfo2Parts = paymentMethod.AccountInfo2.Split("/");
             try
             {
                 // When the owner does not share the address, or the flag is null, confirmation is
@@ -470,7 +470,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 // Created/Rejected response is returned without any alert.
                 if (isEligibilityAddressConfirmed)
                 {
-                    var countryCode = layout.Length > 1 ? layout[1] : string.Empty;
+                    var countryCode = accountInfo2Parts.Length > 1 ? accountInfo2Parts[1] : string.Empty;
                     // For a new card without a token, the country comes from a lookup on the first
                     // 8 digits of the card number. If the lookup fails, the country taken from
                     // AccountInfo2 is kept.
@@ -481,8 +481,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                             string iin = paymentMethod.AccountInfo1.Length >= 8
                                 ? paymentMethod.AccountInfo1.Substring(0, 8)
                                 : paymentMethod.AccountInfo1;
-                            var externalCountryCode = await _paymentDataService.GetCountryCode(iin);
-                            countryCode = externalCountryCode;
+                            countryCode = await _paymentDataService.GetCountryCode(iin);
                         }
                         catch (Exception) { }
                     }
@@ -509,7 +508,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                         OriginatorType = (int)_paymentInfoService.OriginatorType,
                         PaymentMethodId = (int)_paymentInfoService.PaymentMethodType,
                         AccountNumber = paymentMethod.AccountInfo1,
-                        AccountData = $"{layout[0]}|{paymentMethod.AccountName}|{paymentMethod.AccountInfo3}|{cvv}",
+                        AccountData = $"{accountInfo2Parts[0]}|{paymentMethod.AccountName}|{paymentMethod.AccountInfo3}|{cvv}",
                         Country = countryCode,
                         CheckNumber = paymentMethod.CheckNumber,
                         User = AccountInfoService.UserName,
@@ -535,7 +534,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                         // masked number and the email, so the payment request sent next carries
                         // neither.
                         paymentRequest.AccountNumber = "*****" + paymentMethod.AccountInfo1?.Substring(paymentMethod.AccountInfo1.Length - 4);
-                        paymentRequest.AccountData = $"{layout[0]}|{paymentMethod.AccountName}|{paymentMethod.AccountInfo3}|{_accountInfoService.Email}";
+                        paymentRequest.AccountData = $"{accountInfo2Parts[0]}|{paymentMethod.AccountName}|{paymentMethod.AccountInfo3}|{_accountInfoService.Email}";
                         if (paymentTokenResponse?.Token != null)
                         {
                             paymentRequest.TokenId = paymentTokenResponse.Token;
@@ -599,12 +598,12 @@ namespace Renlevel.Mobile.Maui.ViewModels
                                 // before polling, because CheckTransaction reads BDIReference from
                                 // it.
                                 response = await _paymentDataService.SubmitPayment(paymentRequest);
-                                var resultEmit = response.DataResponse != null
+                                var fwResponse = response.DataResponse != null
                                     ? JsonConvert.DeserializeObject<FWResponse>(JsonConvert.SerializeObject(response.DataResponse))
                                     : null;
-                                if (resultEmit != null)
+                                if (fwResponse != null)
                                 {
-                                    _paymentInfoService.Response = resultEmit;
+                                    _paymentInfoService.Response = fwResponse;
                                 }
                                 response = await CheckTransaction(paymentRequest);
                             }
@@ -648,7 +647,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                             // as with ||.
                             if (_paymentInfoService.StoreCard | storeCard)
                             {
-                                var token = new PaymentRequest
+                                var saveTokenRequest = new PaymentRequest
                                 {
                                     TokenId = response.Token,
                                     Issuer = AccountInfoService.Issuer.ToString(),
@@ -666,7 +665,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                                     logStep = 2
                                 };
 
-                                await _paymentDataService.SaveToken(token);
+                                await _paymentDataService.SaveToken(saveTokenRequest);
                             }
 
                             // Refresh Account Data
@@ -732,16 +731,16 @@ namespace Renlevel.Mobile.Maui.ViewModels
                         dynamic? result = await _paymentDataService.CheckTransactionStatus(((FWResponse)_paymentInfoService.Response).BDIReference);
 
                         // Deserialize the JSON string to the C# object
-                        FWMNotificationFlow? deserializedObject = JsonConvert.DeserializeObject<FWMNotificationFlow>(JsonConvert.SerializeObject(result));
+                        FWMNotificationFlow? notificationFlow = JsonConvert.DeserializeObject<FWMNotificationFlow>(JsonConvert.SerializeObject(result));
 
                         // A response in which all three lists are empty counts as still in
                         // progress; the loop then delays and polls again.
-                        if (deserializedObject?.Guaranteed.Count > 0 || deserializedObject?.Failed.Count > 0 || deserializedObject?.Cancelled.Count > 0)
+                        if (notificationFlow?.Guaranteed.Count > 0 || notificationFlow?.Failed.Count > 0 || notificationFlow?.Cancelled.Count > 0)
                         {
-                            FWMNotification? guaranteed = deserializedObject.Guaranteed.LastOrDefault();
+                            FWMNotification? guaranteed = notificationFlow.Guaranteed.LastOrDefault();
                             // A failed notification takes precedence over a cancelled one; the
                             // cancelled list is only used when there is no failed entry.
-                            FWMNotification? failed = deserializedObject.Failed.LastOrDefault() != null ? deserializedObject.Failed.LastOrDefault() : deserializedObject.Cancelled.LastOrDefault();
+                            FWMNotification? failed = notificationFlow.Failed.LastOrDefault() != null ? notificationFlow.Failed.LastOrDefault() : notificationFlow.Cancelled.LastOrDefault();
                             var statusTx = string.Empty;
                             if (failed != null)
                             {
