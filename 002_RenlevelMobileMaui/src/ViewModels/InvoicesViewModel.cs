@@ -188,7 +188,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
 
                     // Only invoices with these status ids and a date valid for external users can
                     // be paid.
-                    var statusIds = new[] { 93001, 93007 };
+                    var statusIds = new[] { (int)PremiumInvoiceStatusEnum.Open, (int)PremiumInvoiceStatusEnum.Sent };
 
                     var predStatus = (System.Linq.Expressions.Expression<Func<InvoiceDetail, bool>>)(x =>
                            statusIds.Contains(x.StatusId) && x.IsExternalUserValidDate);

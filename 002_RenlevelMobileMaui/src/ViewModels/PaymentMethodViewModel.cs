@@ -514,7 +514,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 // Keeps only the first invoice whose status is one of the two listed codes and
                 // that is valid for external users; null when none match.
                 AccountInfoService.PaymentBalanceInvoice = invoices.AsQueryable()
-                    .Where(x => (x.StatusId == 93001 || x.StatusId == 93007) && x.IsExternalUserValidDate)
+                    .Where(x => (x.StatusId == (int)PremiumInvoiceStatusEnum.Open || x.StatusId == (int)PremiumInvoiceStatusEnum.Sent) && x.IsExternalUserValidDate)
                     .FirstOrDefault()?.InvoiceNumber;
 
                 IsBusy = false;
