@@ -78,7 +78,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
             }
             set
             {
-                var tmp = _amount;
+                var previousAmount = _amount;
                 // Drops every comma and dot and reinserts one dot before the last two digits, so
                 // they become cents. For example "12,50" and "1250" become "12.50", and "100"
                 // becomes "1.00".
@@ -91,7 +91,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                 _paymentInfoService.Amount = Convert.ToDecimal(amountFormated, new CultureInfo("en-US"));
                 // Notifying only when the reformatted text changed keeps the entry binding from
                 // looping on its own update.
-                if (tmp != amountFormated)
+                if (previousAmount != amountFormated)
                     OnPropertyChanged();
             }
         }
@@ -473,29 +473,29 @@ namespace Renlevel.Mobile.Maui.ViewModels
 
             // Sixty spaces fill each text field with a blank of fixed width, and decimal.MinValue
             // fills the amounts, until LoadPolicyContactInfo replaces part of them.
-            var str = new string(' ', 60);
+            var blank = new string(' ', 60);
             PolicyDetail = new PolicyDetail()
             {
-                PolicyNumber = str,
+                PolicyNumber = blank,
                 LegacyPolicyNumber = string.Empty,
-                Issuer = str,
-                PrimaryMember = str,
+                Issuer = blank,
+                PrimaryMember = blank,
                 DOB = DateTime.Today,
-                Language = new StringLocalizable(str),
-                PlanClass = str,
-                PolicyStatus = new StringLocalizable(str),
+                Language = new StringLocalizable(blank),
+                PlanClass = blank,
+                PolicyStatus = new StringLocalizable(blank),
                 FirstEffectiveDate = DateTime.Today,
-                Country = str,
-                CountryZone = str,
-                Address = str,
-                Phone = str,
-                Email = str,
+                Country = blank,
+                CountryZone = blank,
+                Address = blank,
+                Phone = blank,
+                Email = blank,
                 TotalPremium = decimal.MinValue,
-                Currency = str,
+                Currency = blank,
                 NextPayment = decimal.MinValue,
                 NextPaymentDue = DateTime.Today,
                 Balance = decimal.MinValue,
-                PaymentFrequency = new StringLocalizable(str),
+                PaymentFrequency = new StringLocalizable(blank),
                 DeductibleDetails = new List<DeductibleDetail>()
             };
         }
