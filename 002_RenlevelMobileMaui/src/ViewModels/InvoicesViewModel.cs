@@ -190,8 +190,8 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     // be paid.
                     var statusIds = new[] { (int)PremiumInvoiceStatusEnum.Open, (int)PremiumInvoiceStatusEnum.Sent };
 
-                    var predStatus = (System.Linq.Expressions.Expression<Func<InvoiceDetail, bool>>)(x =>
-                           statusIds.Contains(x.StatusId) && x.IsExternalUserValidDate);
+                    System.Linq.Expressions.Expression<Func<InvoiceDetail, bool>> isPayable = x =>
+                           statusIds.Contains(x.StatusId) && x.IsExternalUserValidDate;
                     // Resets all payment state before the payment info call so a stale answer from
                     // a previously selected year cannot carry over.
                     PaymentEnabled = VisibleSameAddressCheck = OwnerSameAddress = false;
@@ -202,7 +202,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     // 120 gives 120, and both 0 gives 0 so the button stays hidden.
                     var requiredBalance = (detail.DuePaymentBalance) > 0 ? detail.DuePaymentBalance
                         : (detail.NextPayment > 0 ? detail.NextPayment : 0);
-                    InvoiceDetail? invoice = Invoices.AsQueryable().FirstOrDefault(predStatus);
+                    InvoiceDetail? invoice = Invoices.AsQueryable().FirstOrDefault(isPayable);
                     if (requiredBalance > 0)
                     {
                         PaymentEnabled = AccountInfoService.PaymentEnabled;
@@ -224,7 +224,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                         AccountInfoService.PaymentBalance = requiredBalance;
                         AccountInfoService.Balance = detail.Balance;
                         // With no payable invoice, the invoice number stored is an empty string.
-                        AccountInfoService.PaymentBalanceInvoice = Invoices.AsQueryable().FirstOrDefault(predStatus)?.InvoiceNumber ?? string.Empty;
+                        AccountInfoService.PaymentBalanceInvoice = Invoices.AsQueryable().FirstOrDefault(isPayable)?.InvoiceNumber ?? string.Empty;
                     }
                 }
                 // Cleared on every successful load, including when no policy year is selected.
