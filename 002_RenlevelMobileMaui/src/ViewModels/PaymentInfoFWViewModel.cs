@@ -57,9 +57,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
                     // CreateToken is added only when the card is to be stored.
                     queryString.Add("ActionType", "CreateToken");
                 }
-                string url = $"{_urlConstants.FW_PaymentBDAPIUrl}?{queryString}";
-
-                return url;
+                return $"{_urlConstants.FW_PaymentBDAPIUrl}?{queryString}";
             }
         }
         public bool Loading
@@ -73,10 +71,10 @@ namespace Renlevel.Mobile.Maui.ViewModels
         }
         public FWResponse FWResponse
         {
-            get => fWResponse;
+            get => _fwResponse;
             set
             {
-                fWResponse = value;
+                _fwResponse = value;
                 OnPropertyChanged(nameof(FWResponse));
             }
         }
@@ -121,7 +119,7 @@ namespace Renlevel.Mobile.Maui.ViewModels
         #endregion
 
         #region Data
-        private FWResponse fWResponse;
+        private FWResponse _fwResponse;
 
         private void SummarizeInfo()
         {
@@ -137,44 +135,44 @@ namespace Renlevel.Mobile.Maui.ViewModels
             _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.None;
             _paymentInfoService.ProcessorType = PaymentProcessorTypeEnum.Flywire;
             FWResponse response = FWResponse;
-            FWPaymentResponse fWPaymentResponse = response?.Response;
+            FWPaymentResponse paymentResponse = response?.Response;
             // The ACH flag wins over whatever method the response reports.
-            if (_paymentInfoService.ACH || fWPaymentResponse?.PaymentMethod == "direct_debit")
+            if (_paymentInfoService.ACH || paymentResponse?.PaymentMethod == "direct_debit")
             {
                 _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.ACH;
             }
-            else if (fWPaymentResponse?.PaymentMethod == "bank_transfer")
+            else if (paymentResponse?.PaymentMethod == "bank_transfer")
             {
                 _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.PIX;
             }
-            else if (fWPaymentResponse?.PaymentMethod == "card" || fWPaymentResponse?.PaymentMethod == "recurring")
+            else if (paymentResponse?.PaymentMethod == "card" || paymentResponse?.PaymentMethod == "recurring")
             {
                 _paymentInfoService.PaymentMethodType = PaymentMethodTypeEnum.CreditCard;
             }
 
             _paymentInfoService.PaymentMethod.AccountName = _accountInfoService.MemberFullName;
-            _paymentInfoService.PaymentMethod.AccountInfo1 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? fWPaymentResponse?.Last4Digits : null;
+            _paymentInfoService.PaymentMethod.AccountInfo1 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? paymentResponse?.Last4Digits : null;
             // For cards this is the card type, or "Card" when the type is missing; otherwise it is
             // the method and country, for example "bank_transfer/US" or "direct_debit/BR".
-            _paymentInfoService.PaymentMethod.AccountInfo2 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? fWPaymentResponse?.CardType ?? "Card" : fWPaymentResponse?.PaymentMethod + "/" + ownerCountryCode;
+            _paymentInfoService.PaymentMethod.AccountInfo2 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ? paymentResponse?.CardType ?? "Card" : paymentResponse?.PaymentMethod + "/" + ownerCountryCode;
             _paymentInfoService.PaymentMethod.AccountInfo3 = _paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard ?
-                (!string.IsNullOrEmpty(fWPaymentResponse?.ExpirationMonth) && !string.IsNullOrEmpty(fWPaymentResponse?.ExpirationYear) ? DateTime.ParseExact(fWPaymentResponse?.ExpirationMonth?.PadLeft(2, '0') + fWPaymentResponse?.ExpirationYear, "MMyyyy", CultureInfo.InvariantCulture).ToString("MMyy") : null) : null;
-            _paymentInfoService.PaymentMethod.Token = fWPaymentResponse?.Token;
+                (!string.IsNullOrEmpty(paymentResponse?.ExpirationMonth) && !string.IsNullOrEmpty(paymentResponse?.ExpirationYear) ? DateTime.ParseExact(paymentResponse?.ExpirationMonth?.PadLeft(2, '0') + paymentResponse?.ExpirationYear, "MMyyyy", CultureInfo.InvariantCulture).ToString("MMyy") : null) : null;
+            _paymentInfoService.PaymentMethod.Token = paymentResponse?.Token;
             _paymentInfoService.PaymentMethod.CheckNumber = string.Empty;
 
-            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.PIX && fWPaymentResponse != null)
+            if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.PIX && paymentResponse != null)
             {
                 // The keys are set through the indexer, so running this again on the same ExtraInfo
                 // replaces the earlier values.
-                _paymentInfoService.PaymentMethod.ExtraInfo["BankTransferDueDate"] = fWPaymentResponse?.BankTransferDueDate.ToString("dd/MM/yyyy");
+                _paymentInfoService.PaymentMethod.ExtraInfo["BankTransferDueDate"] = paymentResponse?.BankTransferDueDate.ToString("dd/MM/yyyy");
             }
             else if (_paymentInfoService.PaymentMethodType == PaymentMethodTypeEnum.CreditCard)
             {
                 // Payer amount fields are stored only when a payer currency came back.
-                if (!string.IsNullOrEmpty(fWPaymentResponse?.PayerAmountCurrency))
+                if (!string.IsNullOrEmpty(paymentResponse?.PayerAmountCurrency))
                 {
-                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmount"] = fWPaymentResponse?.PayerAmount.ToString();
-                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmountCurrency"] = fWPaymentResponse?.PayerAmountCurrency;
+                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmount"] = paymentResponse?.PayerAmount.ToString();
+                    _paymentInfoService.PaymentMethod.ExtraInfo["PayerAmountCurrency"] = paymentResponse?.PayerAmountCurrency;
                 }
             }
 
