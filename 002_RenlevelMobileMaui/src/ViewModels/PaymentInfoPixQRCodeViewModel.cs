@@ -73,8 +73,7 @@ public class PaymentInfoPixQRCodeViewModel : BaseViewModel
     /// </summary>
     public async Task GetPixStatus()
     {
-        var pixStatus = await _paymentDataService.GetPixStatus(_bZPixModel.PIXUUId ?? "");
-        _bZPixStatusModel = pixStatus;
+        _bZPixStatusModel = await _paymentDataService.GetPixStatus(_bZPixModel.PIXUUId ?? "");
         // Only the exact lowercase "paid" counts; any other status leaves the payment service
         // untouched, so this can be polled again.
         if(_bZPixStatusModel.PixStatus == "paid")

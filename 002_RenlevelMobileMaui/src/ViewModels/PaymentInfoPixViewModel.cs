@@ -49,11 +49,9 @@ public class PaymentInfoPixViewModel :  BaseViewModel
 			// "123.456.789-01" and "12345678901" both match.
 			string pattern = @"^(\d{3}(\.|)\d{3}(\.|)\d{3}(\-|)\d{2})$";
 			var regex = new Regex(pattern);
-			var cpfFiltered = _paymentInfoService.PolicyDetails.ContactIdentifications
+			_contactIdentifications = _paymentInfoService.PolicyDetails.ContactIdentifications
 				.Where(x => regex.IsMatch(x.Identification))
 				.ToList();
-
-			_contactIdentifications = cpfFiltered;
 			// A placeholder at index 0 with IdentificationId 0; Validate treats an id of 0 or less
 			// as "nothing picked", so it never counts as a real choice.
 			_contactIdentifications.Insert(0, new ContactIdentification { 
@@ -146,12 +144,12 @@ public class PaymentInfoPixViewModel :  BaseViewModel
         IsBusy = true;
         // A typed ID wins over the picked one; when nothing is typed this relies on Validate
         // having ensured a picker entry exists.
-        string CPF = string.IsNullOrEmpty(_selectedOtherIdentification) ? _selectedIdentificationPicker.Identification : _selectedOtherIdentification;
+        string cpf = string.IsNullOrEmpty(_selectedOtherIdentification) ? _selectedIdentificationPicker.Identification : _selectedOtherIdentification;
         // A failed request gives null, which the page shows as no service available.
         BZPixModel pixModel = null;
         try
         {
-            pixModel = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, CPF, _paymentInfoService.Amount, null);
+            pixModel = await _paymentDataService.GetPixQRCode(_accountInfoService.PolicyNumber, cpf, _paymentInfoService.Amount, null);
         }
         catch (Exception) { }
         IsBusy = false;
