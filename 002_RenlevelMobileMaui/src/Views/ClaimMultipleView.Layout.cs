@@ -11,7 +11,7 @@ public partial class ClaimMultipleView : ContentPage
     private StackLayout MainContainer;
     private Picker MembersPicker;
     private StackLayout DateOfServiceStack;
-    private DatePicker FirstSymptonOrAccidentDate;
+    private DatePicker DateOfServicePicker;
     private StackLayout BankInformationStack;
     private CheckBox ApplyToPremium;
     private StackLayout NoBankInformationStack;
@@ -70,18 +70,18 @@ public partial class ClaimMultipleView : ContentPage
         var dateOfServiceLabel = CreateLabel(Translate("DateofService"), "LabelStyleText");
         dateOfServiceLabel.Margin = new Thickness(25, 10, 25, 0);
 
-        FirstSymptonOrAccidentDate = new DatePicker
+        DateOfServicePicker = new DatePicker
         {
             FontSize = 14,
             HorizontalOptions = LayoutOptions.Fill,
             Margin = new Thickness(25, 0, 25, 0)
         };
-        FirstSymptonOrAccidentDate.SetBinding(DatePicker.DateProperty, new Binding("DateOfServiceDate", BindingMode.TwoWay));
-        FirstSymptonOrAccidentDate.SetBinding(DatePicker.MaximumDateProperty, new Binding("MaxDate"));
+        DateOfServicePicker.SetBinding(DatePicker.DateProperty, new Binding("DateOfServiceDate", BindingMode.TwoWay));
+        DateOfServicePicker.SetBinding(DatePicker.MaximumDateProperty, new Binding("MaxDate"));
 
         DateOfServiceStack = new StackLayout
         {
-            Children = { dateOfServiceLabel, FirstSymptonOrAccidentDate }
+            Children = { dateOfServiceLabel, DateOfServicePicker }
         };
         content.Children.Add(DateOfServiceStack);
 
